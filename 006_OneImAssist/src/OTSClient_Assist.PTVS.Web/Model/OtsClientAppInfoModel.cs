@@ -1,0 +1,7 @@
+namespace JaltaVio.OTSClient.Assist.Model
+{
+    public class OtsClientAppInfoModel
+    {
+        public int pid { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace JaltaVio.OTSClient.Assist.Business.IMBusiness.TXIM.Model
+{
+    public class TxImFunControlModel
+    {
+    }
+}

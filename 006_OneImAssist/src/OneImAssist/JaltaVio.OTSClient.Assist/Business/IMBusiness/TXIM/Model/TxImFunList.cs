@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace JaltaVio.OTSClient.Assist.Business.IMBusiness.TXIM.Model
+{
+    [System.Serializable]
+    public class TxImFunList
+    {
+        public List<TxImFunModel> FunList { get; set; } = new List<TxImFunModel>();
+    }
+}

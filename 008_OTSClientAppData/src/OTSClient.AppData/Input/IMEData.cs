@@ -1,0 +1,6 @@
+namespace JaltaVio.OTSClient.AppData
+{
+    public class IMEData
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace JaltaVio.OTSClient.AppData
+{
+    public class ViewFaceCoreBasePhotoData
+    {
+        public static ViewFaceCoreBasePhotoModel basePhotoRelateData { get; set; } = new ViewFaceCoreBasePhotoModel();
+    }
+}

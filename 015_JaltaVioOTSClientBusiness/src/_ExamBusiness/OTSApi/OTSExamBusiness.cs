@@ -1,0 +1,6 @@
+namespace JaltaVio.OTSClient.Business.OTSApi
+{
+    public static partial class OTSExamBusiness
+    {
+    }
+}
