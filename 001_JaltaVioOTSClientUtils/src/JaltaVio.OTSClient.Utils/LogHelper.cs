@@ -94,6 +94,14 @@ namespace JaltaVio.OTSClient.Utils
             WriteErrorLog("InfoLog", 101, new Exception(logInfo));
         }
         /// <summary>
+        /// 记录错误信息（默认等级）
+        /// </summary>
+        public static void WriteErrorLog(string logType, Exception ex)
+        {
+            WriteErrorLog(logType, 1, ex);
+        }
+
+        /// <summary>
         /// 记录错误信息
         /// </summary>
         /// <param name="logType"></param>

@@ -74,10 +74,10 @@ namespace JaltaVio.OTSClient.AppData
         /// <summary>
         /// 客户端启动参数
         /// </summary>
-        public static AppModel.ClientStartParmModel ClientStartParm { get; set; } = new AppModel.ClientStartParmModel();
+        public static ClientStartParmModel ClientStartParm { get; set; } = new ClientStartParmModel();
         public static JaltaVio.OTSClient.Model.App.MemoryFileModel.OTS_FaceDetectConfigModel FaceDetectConfig { get; set; } = new JaltaVio.OTSClient.Model.App.MemoryFileModel.OTS_FaceDetectConfigModel();
-        public static AppModel.ots_tab_config_school_singleLogin singleLoginConfig { get; set; } = null;
-        public static AppModel.ots_tab_config_school_balancingOTSServer balancingOTSServer { get; set; } = null;
+        public static ots_tab_config_school_singleLogin singleLoginConfig { get; set; } = null;
+        public static ots_tab_config_school_balancingOTSServer balancingOTSServer { get; set; } = null;
         public static JaltaVio.OTSClient.Model.App.MemoryFileModel.OTS_FaceExtractConfigModel faceExtractConfigAppModel { get; set; } = new JaltaVio.OTSClient.Model.App.MemoryFileModel.OTS_FaceExtractConfigModel();
         /// <summary>
         /// 全局时间

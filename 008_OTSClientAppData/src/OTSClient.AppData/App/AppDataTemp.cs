@@ -1,4 +1,3 @@
-using JaltaVio.OTSClient.Model.Api.OTSService.FaceDetect.Response;
 using JaltaVio.OTSClient.Model.App.AppModel;
 using JaltaVio.OTSClient.Model.App.MemoryFileModel;
 using System;

@@ -1,4 +1,3 @@
-using JaltaVio.OTSClient.Model.Api.App;
 using System.Collections.Generic;
 
 namespace JaltaVio.OTSClient.Model.Api.OTSService.Payment

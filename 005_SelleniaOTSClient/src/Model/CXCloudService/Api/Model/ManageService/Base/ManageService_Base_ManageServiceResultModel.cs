@@ -1,4 +1,3 @@
-using JaltaVio.OTSClient.Model.Api.App;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;

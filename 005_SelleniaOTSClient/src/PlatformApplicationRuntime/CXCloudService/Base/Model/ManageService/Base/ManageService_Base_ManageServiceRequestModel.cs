@@ -1,4 +1,3 @@
-using JaltaVio.OTSClient.Model.Api.App;
 using System;
 
 namespace JaltaVio.OTSClient.Model.Api.ManageService.BaseModel

@@ -1,18 +1,56 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Web;
 using System.IO;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 
-namespace JaltaVio.OTSClient.Assist.Utils
+namespace JaltaVio.OTSClient.Utils.Extend
 {
     /// <summary>
     /// 扩展方法类
     /// </summary>
     public static class Ext
     {
+        #region 转换
+        /// <summary>
+        /// 文件内容转 Base64
+        /// </summary>
+        public static string FileToBase64(this string path)
+        {
+            return Convert.ToBase64String(File.ReadAllBytes(path));
+        }
+
+        /// <summary>
+        /// 图片转 Base64（JPEG）
+        /// </summary>
+        public static string BitmapToBase64(this Bitmap bmp)
+        {
+            using (var ms = new MemoryStream())
+            {
+                bmp.Save(ms, ImageFormat.Jpeg);
+                return Convert.ToBase64String(ms.ToArray());
+            }
+        }
+
+        /// <summary>
+        /// 对象属性转为 url 参数：url?k=v&amp;...（值已编码）
+        /// </summary>
+        public static string ToUriParam(this object obj, string url = "")
+        {
+            var pairs = new List<string>();
+            foreach (var p in obj.GetType().GetProperties())
+            {
+                pairs.Add(p.Name + "=" + HttpUtility.UrlEncode(Convert.ToString(p.GetValue(obj, null))));
+            }
+            return url + "?" + string.Join("&", pairs);
+        }
+        #endregion
+
         #region DataSet
         /// <summary>
         /// DataSet转IList

@@ -4,7 +4,7 @@ using Newtonsoft.Json.Linq;
 using System.Collections.Generic;
 using System.Data;
 
-namespace JaltaVio.OTSClient.Assist.Utils
+namespace JaltaVio.OTSClient.Utils.Json
 {
     /// <summary>
     /// Json.
@@ -14,7 +14,7 @@ namespace JaltaVio.OTSClient.Assist.Utils
         /// <summary>To the json.</summary>
         /// <param name="Json">The json.</param>
         /// <returns></returns>
-        public static object ToJson(this string Json)
+        public static dynamic ToJson(this string Json)
         {
             return Json == null ? null : JsonConvert.DeserializeObject(Json);
         }

@@ -1,10 +1,11 @@
+using JaltaVio.OTSClient.Utils.Json;
 using log4net;
 using Newtonsoft.Json;
 using System;
 using System.Linq.Expressions;
 using System.Text;
 
-namespace JaltaVio.OTSClient.Assist.Utils.GlobalLog
+namespace JaltaVio.OTSClient.Utils.GlobalLog
 {
     #region 日志全局开启模式
     /// <summary>
@@ -131,6 +132,11 @@ namespace JaltaVio.OTSClient.Assist.Utils.GlobalLog
             get {
                 return _step++;
             }
+        }
+
+        public void WriteGloablLog(NowGlobalLogState nowState, string note = "", Exception ex = null, params GlobalLogParamModel[] inOutput)
+        {
+            GlobalLogHelper.WriteGloablLog(this, nowState, note, ex, inOutput);
         }
     }
 

@@ -1,3 +1,4 @@
+using JaltaVio.OTSClient.Utils.Extend;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -7,7 +8,7 @@ using System.Net;
 using System.Net.NetworkInformation;
 using System.Windows.Forms;
 
-namespace JaltaVio.OTSClient.Assist.Utils
+namespace JaltaVio.OTSClient.Utils
 {
     /// <summary>
     /// 应用程序助手类
@@ -28,6 +29,17 @@ namespace JaltaVio.OTSClient.Assist.Utils
             get
             {
                 return Application.StartupPath;
+            }
+        }
+
+        /// <summary>
+        /// 当前用户的应用数据目录
+        /// </summary>
+        public static string AppUserDir
+        {
+            get
+            {
+                return Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
             }
         }
 
