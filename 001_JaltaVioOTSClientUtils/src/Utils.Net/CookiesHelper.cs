@@ -126,7 +126,7 @@ namespace JaltaVio.OTSClient.Utils.Net
             {
                 if (Cookies == null || Cookies == new CookieContainer())
                 {
-                    CreateCookies();
+                    Cookies = new CookieContainer();
                 }
                 if (!Directory.Exists(Path.GetDirectoryName(CookiesPath)))
                 {

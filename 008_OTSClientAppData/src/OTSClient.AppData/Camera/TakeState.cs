@@ -4,6 +4,10 @@ namespace JaltaVio.OTSClient.AppData
     {
         notUse = 0,
         takeing = 1,
-        over = 2
+        over = 2,
+        // 抽拍流程沿用的同义名称
+        Wait = notUse, NoTake = notUse, NotTake = notUse,
+        Began = takeing,
+        Finish = over, FaceHaveSucess = over
     }
 }

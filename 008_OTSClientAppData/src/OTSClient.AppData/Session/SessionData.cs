@@ -58,6 +58,13 @@ namespace JaltaVio.OTSClient.AppData
             }
         }
         /// <summary>
+        /// 数据设置（图片放入图片表）
+        /// </summary>
+        public static void Set<T>(string key, T value)
+        {
+            if (value is Bitmap bitmap) Set(key, bitmap); else Set(key, (object)value);
+        }
+        /// <summary>
         /// 获取数据
         /// </summary>
         /// <typeparam name="T"></typeparam>

@@ -37,7 +37,8 @@ namespace JaltaVio.OTSClient.Model.Api.OTSService
         /// <summary>
         /// 跳转至认证签场界面
         /// </summary>
-        goSign = 8
+        goSign = 8,
+        end = 9, livenessCheckEnd, timesUp, livenessCheckTest, examing, home = goHome
     }
 
     //导航类型
@@ -55,6 +56,7 @@ namespace JaltaVio.OTSClient.Model.Api.OTSService
         /// 显示消息并执行跳转动作
         /// </summary>
         showMessageGo = 2,
+        Front, action, home
     }
 
     public enum enumExamType
@@ -71,7 +73,7 @@ namespace JaltaVio.OTSClient.Model.Api.OTSService
         /// 有纸化
         /// </summary>
         examDa = 2,
-
+        game, photoExamTest
     }
 
     public enum enumExamCheckType
@@ -87,9 +89,8 @@ namespace JaltaVio.OTSClient.Model.Api.OTSService
         /// <summary>
         /// 活体
         /// </summary>
-        live = 2
-
-
+        live = 2,
+        Options = 3, Video, noPhotoTest, clientCheckOk, isPhotoTest, NoCheck = none
     }
 
     public enum enumExamPageCheckType
@@ -101,8 +102,7 @@ namespace JaltaVio.OTSClient.Model.Api.OTSService
         /// <summary>
         /// 拍照
         /// </summary>
-        photo = 1
-
-
+        photo = 1,
+        Check = 2, photoStart, NoCheck = none
     }
 }

@@ -33,6 +33,8 @@ namespace JaltaVio.OTSClient.Model.App.AppModel
     {
         restart = 1,
         exit = 2,
+        重启 = restart,
+        退出 = exit,
     }
 
 
@@ -57,6 +59,11 @@ namespace JaltaVio.OTSClient.Model.App.AppModel
         /// <summary>
         /// 状态：检查未通过
         /// </summary>
-        有异常
+        有异常,
+        // 各检测项与检测界面沿用的同义名称
+        等待检测 = 待检测, Ready = 待检测,
+        Checking = 进行中, doing = 进行中, OnChekc = 进行中, SelfCheck = 进行中,
+        成功 = 已通过, Success = 已通过, complete = 已通过, 检测通过 = 已通过,
+        失败 = 有异常, fail = 有异常, error = 有异常, CheckFaild = 有异常, Warn = 有异常, 虚拟摄像头APP = 有异常, YiJianCe = 有异常
     }
 }

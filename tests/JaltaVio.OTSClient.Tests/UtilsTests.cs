@@ -1,0 +1,55 @@
+using JaltaVio.OTSClient.Utils;
+using JaltaVio.OTSClient.Utils.Net;
+using System;
+using System.Data;
+using System.Linq;
+using System.Net;
+using System.Threading;
+using Xunit;
+
+namespace JaltaVio.OTSClient.Tests
+{
+    public class UtilsTests
+    {
+        [Fact]
+        public void LogHelper_WritesErrorIntoLogDbAndReadsItBack()
+        {
+            var marker = Guid.NewGuid().ToString();
+            LogHelper.WriteErrorLog("UtilsTests", 8, new Exception(marker), "", true);
+            DataTable rows = null;
+            for (var i = 0; i < 50 && (rows == null || !rows.Rows.Cast<DataRow>().Any(r => r["logInfo"].ToString().Contains(marker))); i++)
+            {
+                Thread.Sleep(100);
+                rows = LogHelper.ReadLog();
+            }
+            var row = rows.Rows.Cast<DataRow>().Single(r => r["logInfo"].ToString().Contains(marker));
+            Assert.Equal("UtilsTests", row["logType"]);
+            Assert.Equal(8L, Convert.ToInt64(row["level"]));
+        }
+
+        [Fact]
+        public void MemoryFile_ListenerReceivesWhatWriterPutsThereOnce()
+        {
+            var name = "UtilsTests_" + Guid.NewGuid().ToString("N");
+            MemoryMappedFilesHelper.initMemoryFile(name);
+            var received = new System.Collections.Concurrent.ConcurrentQueue<object>();
+            MemoryMappedFilesHelper.AddMemoryFileListener(name, (file, data) => received.Enqueue(data));
+            Thread.Sleep(200);
+            Assert.True(MemoryMappedFilesHelper.WriteMemoryFiles(name, "来自写方的数据"));
+            for (var i = 0; i < 50 && received.IsEmpty; i++) Thread.Sleep(100);
+            Thread.Sleep(500);
+            Assert.Equal(new object[] { "来自写方的数据" }, received.ToArray());
+            MemoryMappedFilesHelper.DisposeMemoryFile(name);
+        }
+
+        [Fact]
+        public void CookiesHelper_SavesSessionCookiesAndLoadsThemBack()
+        {
+            var uri = new Uri("http://127.0.0.1/");
+            CookiesHelper.ClearCookie();
+            CookiesHelper.AddCookie(uri, new Cookie("JSESSIONID", "abc123"));
+            CookiesHelper.Cookies = null;
+            Assert.Equal("abc123", CookiesHelper.GetCookies().GetCookies(uri)["JSESSIONID"].Value);
+        }
+    }
+}
