@@ -1,5 +1,5 @@
 using JaltaVio.OTSClient.AppData;
-using JaltaVio.OTSClient.AppData.ApiMap;
+using static JaltaVio.OTSClient.AppData.ApiMap;
 using JaltaVio.OTSClient.Model.Api.OTSService;
 using JaltaVio.OTSClient.Model.Api.OTSService.BaseModel;
 using JaltaVio.OTSClient.Utils;

@@ -1,4 +1,4 @@
-using JaltaVio.OTSClient.AppData.Encryption;
+using static JaltaVio.OTSClient.AppData.Encryption;
 using JaltaVio.OTSClient.Utils;
 
 namespace JaltaVio.OTSClient.Facade

@@ -5,10 +5,9 @@ using JaltaVio.OTSClient.Model.App.AppModel;
 using JaltaVio.OTSClient.Utils;
 using JaltaVio.OTSClient.Utils.Net;
 using JaltaVio.OTSClient.Utils.Json;
-using JaltaVio.OTSClient.Model.Api.BaseModel;
 using JaltaVio.OTSClient.AppData;
 using JaltaVio.OTSClient.Model.Api.ManageService.BaseModel;
-using JaltaVio.OTSClient.AppData.ApiMap;
+using static JaltaVio.OTSClient.AppData.ApiMap;
 using JaltaVio.OTSClient.Utils.Extend;
 using JaltaVio.OTSClient.Utils.GlobalLog;
 

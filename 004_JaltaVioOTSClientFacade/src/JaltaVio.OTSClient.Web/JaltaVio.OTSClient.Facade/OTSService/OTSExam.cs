@@ -3,13 +3,11 @@ using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
 using JaltaVio.OTSClient.Utils.Json;
-using JaltaVio.OTSClient.Utils.FaceDetect;
 using JaltaVio.OTSClient.Utils.Extend;
 using JaltaVio.OTSClient.AppData;
 using JaltaVio.OTSClient.Model.Api.OTSBusiness;
 using JaltaVio.OTSClient.Model.Api.OTSService;
 using JaltaVio.OTSClient.Model.Api.OTSService.BaseModel;
-using JaltaVio.OTSClient.Model.Extend;
 namespace JaltaVio.OTSClient.Facade.OTSService
 {
     public class OTSExam : OTSFacadeBase

@@ -1,5 +1,5 @@
 using JaltaVio.OTSClient.Utils.Extend;
-using JaltaVio.OTSClient.Utils.LogHelper;
+using static JaltaVio.OTSClient.Utils.LogHelper;
 using JaltaVio.OTSClient.Model.Api.OTSService;
 
 namespace JaltaVio.OTSClient.Facade.OTSService

@@ -1,4 +1,4 @@
-using JaltaVio.OTSClient.AppData.ApiMap;
+using static JaltaVio.OTSClient.AppData.ApiMap;
 using JaltaVio.OTSClient.Model.Api.OTSService;
 using JaltaVio.OTSClient.Model.Api.OTSService.BaseModel;
 using JaltaVio.OTSClient.Model.App.AppModel;
@@ -59,7 +59,7 @@ namespace JaltaVio.OTSClient.Facade.OTSService
                                                                     new GlobalLog.GlobalLogParamModel("urlParam", urlParam)
                                                               );
 
-                var result = NetHelper.SetPostData(APItem.ApiUrl, urlParam, true, ref netIsOk);
+                var result = NetHelper.SetPostData(APItem.ApiUrl, urlParam, true, out netIsOk);
                 GlobalLogHelper.WriteGloablLog(gwlParamModel, NowGlobalLogState.Log, "result",
                                                                                ex: null,
                                                                                     new GlobalLog.GlobalLogParamModel("result", result)
@@ -169,7 +169,7 @@ namespace JaltaVio.OTSClient.Facade.OTSService
 
                 string data = "";
                 GlobalLogHelper.WriteGloablLog(gwlParamModel, NowGlobalLogState.Log, "APItem", null, new GlobalLogParamModel("APItem", APItem));
-                var result = NetHelper.SetGetData(urlParam.IsNullOrEmpty() ? APItem.ApiUrl : "{0}{1}".StrFormat(APItem.ApiUrl, urlParam), data, true, ref netIsOk);
+                var result = NetHelper.SetGetData(urlParam.IsNullOrEmpty() ? APItem.ApiUrl : "{0}{1}".StrFormat(APItem.ApiUrl, urlParam), data, true, out netIsOk);
                 if (netIsOk)
                 {
                     if (isCipher)
@@ -246,7 +246,7 @@ namespace JaltaVio.OTSClient.Facade.OTSService
                                               new GlobalLogParamModel("参数APItem", APItem),
                                               new GlobalLogParamModel("apiDataJson", apiDataJson)
                                      );
-                var result = NetHelper.SetPostByte(urlParam.IsNullOrEmpty() ? APItem.ApiUrl : "{0}{1}".StrFormat(APItem.ApiUrl, urlParam), apiDataJson, true, ref netIsOk);
+                var result = NetHelper.SetPostByte(urlParam.IsNullOrEmpty() ? APItem.ApiUrl : "{0}{1}".StrFormat(APItem.ApiUrl, urlParam), apiDataJson, true, out netIsOk);
                 GlobalLogHelper.WriteGloablLog(gwlParamModel, NowGlobalLogState.Log, "result",
                                                                ex: null,
                                                                     new GlobalLogParamModel("result", result)
@@ -304,7 +304,7 @@ namespace JaltaVio.OTSClient.Facade.OTSService
                 bool isCipher = APItem.isCipher;
                 postUrl = urlParam.IsNullOrEmpty() ? APItem.ApiUrl : "{0}{1}".StrFormat(APItem.ApiUrl, urlParam);
                 GlobalLogHelper.WriteGloablLog(gwlParamModel, NowGlobalLogState.Log, "APItem ", null, new GlobalLog.GlobalLogParamModel("APItem", APItem), new GlobalLog.GlobalLogParamModel("postUrl", postUrl));
-                var result = NetHelper.UploadFile(postUrl, fileName, fileStream, ref netIsOk);
+                var result = NetHelper.UploadFile(postUrl, fileName, fileStream, out netIsOk);
                 GlobalLogHelper.WriteGloablLog(gwlParamModel, NowGlobalLogState.Log, "result ", null, new GlobalLog.GlobalLogParamModel("result", result));
                 if (netIsOk)
                 {

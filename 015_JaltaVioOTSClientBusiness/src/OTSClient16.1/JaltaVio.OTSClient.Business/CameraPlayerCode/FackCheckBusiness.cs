@@ -23,7 +23,7 @@ namespace JaltaVio.OTSClient.Business.CameraPlayerCode
             OTSResultData<string> ReData = new OTSResultData<string>();
             ReData.error = "获取状态失败";
             ReData.status = -1;
-            ManageResultData<CheckKeyData> ReState = OTSClientManageService.FaceCheck.GetCheckData(checkKey);
+            ManageResultData<CheckKeyData> ReState = Facade.OTSClientManageService.FaceCheck.GetCheckData(checkKey);
             if (ReState != null)
             {
                 ReData.data = ReState.ReData.ToJson();
@@ -44,7 +44,7 @@ namespace JaltaVio.OTSClient.Business.CameraPlayerCode
             //获取key 之前先更新host and schoolCode
             userdata.otsHost = AppData.ApiMap.OTSApi.ApiHost;
             userdata.schoolCode = AppConfigData.schoolCode.ToLower();
-            ManageResultData<CheckKeyData> ReState = OTSClientManageService.FaceCheck.CreateCheckData(userdata);
+            ManageResultData<CheckKeyData> ReState = Facade.OTSClientManageService.FaceCheck.CreateCheckData(userdata);
             if (ReState != null)
             {
                 ReData.data = ReState.ReData.ToJson();

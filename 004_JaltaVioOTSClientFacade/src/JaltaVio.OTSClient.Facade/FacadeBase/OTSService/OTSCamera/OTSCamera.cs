@@ -1,19 +1,9 @@
-using JaltaVio.OTSClient.AppData.ApiMap;
+using static JaltaVio.OTSClient.AppData.ApiMap;
 using JaltaVio.OTSClient.Model.Api.OTSService.BaseModel;
-using JaltaVio.OTSClient.Model.Api.OTSService.OTSCamera.GetDICTIONARY;
 using JaltaVio.OTSClient.Utils.Json;
 using JaltaVio.OTSClient.AppData;
-using JaltaVio.OTSClient.AppData.QueryParam;
-using JaltaVio.OTSClient.Model.Api.OTSService.EssInfoManage.GetHomeworkSendListById;
 using JaltaVio.OTSClient.Utils.GlobalLog;
 using JaltaVio.OTSClient.Utils;
-using JaltaVio.OTSClient.Model.Api.OTSService.OTSCamera.GetKnowledgePointsByUpLoanders;
-using JaltaVio.OTSClient.Model.Api.OTSService.OTSCamera.GetResultList;
-using JaltaVio.OTSClient.Model.Api.OTSService.OTSCamera.GetDepartment;
-using JaltaVio.OTSClient.Model.Api.OTSService.OTSCamera.InsertStuPaperInsert;
-using JaltaVio.OTSClient.Model.Api.OTSService.OTSCamera.EssBackupClassList;
-using JaltaVio.OTSClient.Model.Api.OTSService.OTSCamera.Upload;
-using JaltaVio.OTSClient.Model.Api.OTSService.OTSCamera.GetFaceCorpuscleFile;
 
 namespace JaltaVio.OTSClient.Facade.OTSService
 {

@@ -135,7 +135,7 @@ namespace JaltaVio.OTSClient.Facade.OTSBusiness
 
                     #region 构造请求Body
                     paramObj.Body = fileBase64;
-                    string url = OpenToOTS("http://203.0.113.10:8599/testexam/", "cate");
+                    string url = OpenToOTS(AppHelper.GetAppSettingsValue("UploadFileToOTSHost"), "cate");
                     string reqBody = requestBody.StrFormat(paramObj.Body);
 
                     string res = wc.UploadString(url, "POST", reqBody);

@@ -67,7 +67,7 @@ namespace JaltaVio.OTSClient.Facade.OTSClientManageService
 
                 bool isExists = false;
 
-                string jsonStr = AppEasyNetHelper.DownLoadString(api,out isExists, 2000);
+                string jsonStr = AppEasyNetHelper.DownLoadString(api,ref isExists, 2000);
 
                 if (isExists)
                 {

@@ -142,7 +142,7 @@ namespace JaltaVio.OTSClient.OTSForm
             
             try
             {
-                List<VerGetUpdatePathResult> result = OTSClientManageService.AppVerManage.GetUpdatePath(new VerGetUpdatePathRequest
+                List<VerGetUpdatePathResult> result = Facade.OTSClientManageService.AppVerManage.GetUpdatePath(new VerGetUpdatePathRequest
                 {
                     appIdentity = appIdentity,
                     tenantCode = AppConfigData.schoolCode,
@@ -241,7 +241,7 @@ namespace JaltaVio.OTSClient.OTSForm
 
         private void GoUpdate(int verId)
         {
-            OTSClientManageService.AppVerManage.SetUpdateCount(verId);
+            Facade.OTSClientManageService.AppVerManage.SetUpdateCount(verId);
             au.ShowAndHide += Au_ShowAndHide;
             taskFactory.StartNew(au.Update);
         }
