@@ -1,5 +1,6 @@
 using JaltaVio.OIM.SDK.Client.Utils;
 using JaltaVio.OIM.SDK.Client.Utils.Extend;
+using JaltaVio.OTSClient.Assist.Business.IMBusiness.TXIM.Model;
 using JaltaVio.OTSClient.Utils;
 using System;
 using System.Collections.Generic;
@@ -51,7 +52,7 @@ namespace JaltaVio.OIM.SDK.Client.TxIm
                 }
             });
 
-            MemoryMappedFilesHelper.AddMemoryFileListener(TxImMemoryFileName.OTS_TimUserData, (name, data) =>
+            MemoryMappedFilesHelper.AddMemoryFileListener(TxImMemoryFileName.OTS_TxImReturnModel, (name, data) =>
             {
                 if (data != null)
                 {

@@ -1,4 +1,3 @@
-using JaltaVio.OTSClient.Assist.Utils;
 using System;
 
 namespace JaltaVio.OTSClient.Assist.Business.IMBusiness.TXIM.Model
