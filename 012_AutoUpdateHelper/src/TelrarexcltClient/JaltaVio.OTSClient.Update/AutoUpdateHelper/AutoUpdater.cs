@@ -272,7 +272,7 @@ namespace JaltaVio.OTSClient.Update.AutoUpdateHelper
                 GlobalLogHelper.WriteGloablLog(gloablLogPararm, NowGlobalLogState.NowCreateRun, "remoteUrl", null, new GlobalLogParamModel("remoteUrl", remoteUrl));
                
                 //获取要记录的文件目录
-                string path = outPath.Replace("/", @"\").Replace(@"//", @"\");
+                string path = outPath.Replace("/", Path.DirectorySeparatorChar.ToString()).Replace(@"//", @"\");
                 GlobalLogHelper.WriteGloablLog(gloablLogPararm, NowGlobalLogState.NowCreateRun, "path", null, new GlobalLogParamModel("path", path));
 
                 //先判断OutPutClient文件夹中是否有记录文件，有的话就先删除
