@@ -314,7 +314,7 @@ namespace JaltaVio.OTSClient.Update.AutoUpdateHelper
                             string fileName = finfo.FileName.Replace(path, "");
                             GlobalLogHelper.WriteGloablLog(gloablLogPararm, NowGlobalLogState.NowCreateRun, "filename", null, new GlobalLogParamModel("filename", fileName));
 
-                            if (fileName.Substring(0, 1) == @"\")
+                            if (fileName.Substring(0, 1) == Path.DirectorySeparatorChar.ToString())
                             {
                                 fileName = fileName.Remove(0, 1);
                             }
