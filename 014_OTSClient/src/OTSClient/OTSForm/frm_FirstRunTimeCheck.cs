@@ -1,6 +1,6 @@
 using JaltaVio.OTSClient.AppCode;
 using JaltaVio.OTSClient.AppData;
-using JaltaVio.OTSClient.AppStatic.BaseForm;
+using static JaltaVio.OTSClient.AppStatic.BaseForm;
 using JaltaVio.OTSClient.Business.StartRun;
 using JaltaVio.OTSClient.Business.RunTime;
 using JaltaVio.OTSClient.Model.App.AppModel;
@@ -21,7 +21,7 @@ using System.Windows.Forms;
 using JaltaVio.OTSClient.Utils.GlobalLog;
 using System.Threading;
 using JaltaVio.OTSClient.Business.CameraPlayerCode;
-using JaltaVio.OTSClient.OTSControls.BrowserCode.WebBrowserData;
+using static JaltaVio.OTSClient.OTSControls.BrowserCode.WebBrowserData;
 using JaltaVio.OTSClient.OTSControls.BrowserCode.OTSWebBrowserModules;
 using JaltaVio.OTSClient.Model.SQLite.appLogDB;
 using JaltaVio.OTSClient.Facade.OTSClientManageService;

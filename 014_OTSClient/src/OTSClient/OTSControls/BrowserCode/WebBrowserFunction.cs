@@ -1,7 +1,7 @@
 namespace JaltaVio.OTSClient.OTSControls.BrowserCode
 {
     using JaltaVio.OTSClient.AppData;
-    using JaltaVio.OTSClient.AppStatic.BaseForm;
+    using static JaltaVio.OTSClient.AppStatic.BaseForm;
     using JaltaVio.OTSClient.CheckTask;
     using JaltaVio.OTSClient.Facade;
     using JaltaVio.OTSClient.Model.Api.OTSService.BaseModel;

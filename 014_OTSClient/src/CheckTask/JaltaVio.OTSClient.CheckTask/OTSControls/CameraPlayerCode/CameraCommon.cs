@@ -11,6 +11,8 @@ using JaltaVio.OTSClient.Utils;
 using JaltaVio.OTSClient.Utils.Extend;
 using JaltaVio.OTSClient.Utils.Json;
 using GlobalLog = JaltaVio.OTSClient.Utils.GlobalLog;
+//control_OTSCameraPlayerV3 的源码不在，设置 "v3" 时用 V2
+using control_OTSCameraPlayerV3 = JaltaVio.OTSClient.OTSControls.control_OTSCameraPlayerV2;
 
 namespace JaltaVio.OTSClient.OTSControls.CameraPlayerCode
 {

@@ -1,4 +1,4 @@
-using JaltaVio.OTSClient.Assist.Utils.GlobalLog;
+using JaltaVio.OTSClient.Utils.GlobalLog;
 using JaltaVio.OTSClient.AppData;
 using JaltaVio.OTSClient.Business;
 using JaltaVio.OTSClient.Business.OTSApi;

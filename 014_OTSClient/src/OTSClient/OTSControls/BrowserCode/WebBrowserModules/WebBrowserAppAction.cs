@@ -1,6 +1,6 @@
 namespace JaltaVio.OTSClient.OTSControls.BrowserCode.OTSWebBrowserModules
 {
-    using JaltaVio.OTSClient.AppStatic.BaseForm;
+    using static JaltaVio.OTSClient.AppStatic.BaseForm;
     using JaltaVio.OTSClient.OTSControls.CameraPlayerCode;
     using JaltaVio.OTSClient.Utils;
     using CefSharp.WinForms;
