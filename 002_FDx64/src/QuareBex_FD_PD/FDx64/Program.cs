@@ -1,5 +1,5 @@
 using JaltaVio.OTSClient.Assist;
-using JaltaVio.OTSClient.Assist.Utils.GlobalLog;
+using JaltaVio.OTSClient.Utils.GlobalLog;
 using log4net.Config;
 using System;
 using System.Threading;

@@ -1,6 +1,6 @@
 using JaltaVio.OTSClient.Assist.AppData;
 using JaltaVio.OTSClient.Assist.Model;
-using JaltaVio.OTSClient.Assist.Utils;
+using JaltaVio.OTSClient.Utils.Json;
 using JaltaVio.OTSClient.Utils;
 using Newtonsoft.Json;
 using System;
@@ -26,7 +26,7 @@ namespace JaltaVio.OTSClient.Assist.Business
             OtsClientAppInfoModel initdata = JaltaVio.OTSClient.Utils.Json.Json.ToObject<OtsClientAppInfoModel>(MemoryMappedFilesHelper.ReadMemoryFiles<string>("Ots_ClientInfoData"));
             while (initdata == null)
             {
-                initdata = JaltaVio.OTSClient.Utils.Json.Json.ToObject<OtsClientAppInfoModel>(MemoryMappedFilesHelper.ReadMemoryFiles<string>("OTS_FaceDetectConfig"));
+                initdata = JaltaVio.OTSClient.Utils.Json.Json.ToObject<OtsClientAppInfoModel>(MemoryMappedFilesHelper.ReadMemoryFiles<string>("Ots_ClientInfoData"));
                 Thread.Sleep(100);
             }
             MasterInfo.pid = initdata.pid;

@@ -1,9 +1,5 @@
-using JaltaVio.OTSClient.Assist.Business.Common;
 using JaltaVio.OTSClient.Assist.Business.IMBusiness;
-using JaltaVio.OTSClient.Assist.Business.IMBusiness.TXIM.Callback;
 using JaltaVio.OTSClient.Assist.Business.IMBusiness.TXIM.SDK;
-using JaltaVio.OTSClient.Assist.Service.Impl;
-using JaltaVio.OTSClient.Assist.Service.Interface;
 
 namespace JaltaVio.OTSClient.Mx64
 {

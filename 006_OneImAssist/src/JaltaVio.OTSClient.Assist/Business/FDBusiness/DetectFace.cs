@@ -7,7 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
-using JaltaVio.OTSClient.Assist.Utils.GlobalLog;
+using JaltaVio.OTSClient.Utils.GlobalLog;
 using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
 

@@ -4,8 +4,8 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Security.Principal;
-using JaltaVio.OTSClient.Assist.Utils;
-using JaltaVio.OTSClient.Assist.Utils.GlobalLog;
+using JaltaVio.OTSClient.Utils.Json;
+using JaltaVio.OTSClient.Utils.GlobalLog;
 using JaltaVio.OTSClient.Utils;
 using System.Windows.Forms;
 

@@ -1,6 +1,7 @@
 using System;
 using JaltaVio.OTSClient.Assist.Business.IMBusiness.TXIM.Model;
-using JaltaVio.OTSClient.Assist.Utils;
+using JaltaVio.OTSClient.Utils.Json;
+using JaltaVio.OTSClient.Utils.Extend;
 using JaltaVio.OTSClient.Utils;
 
 namespace JaltaVio.OTSClient.Assist.Business.IMBusiness

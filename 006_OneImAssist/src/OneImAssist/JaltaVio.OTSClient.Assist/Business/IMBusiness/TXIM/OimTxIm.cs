@@ -1,7 +1,7 @@
 using System;
 using JaltaVio.OTSClient.Assist.Business.IMBusiness.TXIM.Model;
 using JaltaVio.OTSClient.Assist.Business.IMBusiness.TXIM.SDK;
-using JaltaVio.OTSClient.Assist.Utils;
+using JaltaVio.OTSClient.Utils.Json;
 using JaltaVio.OTSClient.Utils;
 using Newtonsoft.Json;
 

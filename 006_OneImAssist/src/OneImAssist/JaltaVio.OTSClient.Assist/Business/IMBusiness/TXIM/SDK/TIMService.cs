@@ -1,5 +1,5 @@
 using System;
-using JaltaVio.OTSClient.Assist.Utils;
+using JaltaVio.OTSClient.Utils.Json;
 using ManageTIM;
 using Newtonsoft.Json;
 

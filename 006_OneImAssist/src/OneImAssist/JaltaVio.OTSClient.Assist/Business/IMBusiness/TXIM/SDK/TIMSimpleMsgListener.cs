@@ -1,4 +1,4 @@
-using JaltaVio.OTSClient.Assist.Utils;
+using JaltaVio.OTSClient.Utils.Json;
 using JaltaVio.OTSClient.Utils;
 using ManageTIM;
 using System;
