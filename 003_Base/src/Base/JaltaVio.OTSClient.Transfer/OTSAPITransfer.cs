@@ -116,7 +116,7 @@ namespace JaltaVio.OTSClient.Facade
                     break;
                 case "CHECKSTARTANSWERPAPER":
                     //在线开启考试
-                    result = OTSExamBusiness.CheckStartAnswerPaperNew(Json.ToObject<ParamsCheckStartAnswerPaper>(key));
+                    result = OTSExamBusiness.CheckStartAnswerPaperNew2(Json.ToObject<ParamsCheckStartAnswerPaper>(key));
                     break;
 
                 case "UPLOADIMAGEFILE":
@@ -141,10 +141,12 @@ namespace JaltaVio.OTSClient.Facade
                     }
                     break;
                 case "OTSCLIENTCREATEUPLOADID":
-                    result=Json.ToJson(UploadPicToOTS.CreateUploadID());
+                    var uploadId = OTSClientManageService.OTSUploadPicToOTS.CreateID();
+                    SessionData.Set("uploadId", uploadId.ReData);
+                    result=Json.ToJson(uploadId);
                     break;
                 case "OTSCLIENTGETFILEURL":
-                    result=Json.ToJson(UploadPicToOTS.GetFileUrl());
+                    result=Json.ToJson(OTSClientManageService.OTSUploadPicToOTS.GetFileUrl(SessionData.Get<Guid>("uploadId")));
                     break;
                 case "GETCORPUSCLECODEBYCLIENT":
                     result=OTSExam.GetCorpuscleCodeByClient();

@@ -1,8 +1,5 @@
 using JaltaVio.OTSClient.AppData;
-using JaltaVio.OTSClient.Facade.OTSApi;
-using JaltaVio.OTSClient.Facade.OTSOS;
 using JaltaVio.OTSClient.Model.Api.OTSService;
-using JaltaVio.OTSClient.Model.Log;
 using JaltaVio.OTSClient.Utils;
 using JaltaVio.OTSClient.Utils.Log;
 using System;

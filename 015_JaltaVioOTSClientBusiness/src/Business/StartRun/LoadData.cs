@@ -120,6 +120,9 @@ namespace JaltaVio.OTSClient.Business.StartRun
 
         public static void LoadAppConfig()
         {
+            //日志的发送与用户信息由业务层提供
+            Utils.Log.LogData.SendLogHandler = OTSApi.OTSLogBusiness.SendLog;
+            Utils.Log.LogData.GetUserInfoHandler = OTSApi.OTSLogBusiness.GetUserInfo;
             AppData.AppConfigData.schoolCode = Utils.AppHelper.GetAppSettingsValue("SchoolCode");
             AppData.AppConfigData.updateHost = Utils.AppHelper.GetAppSettingsValue("UpdateHost","http://otsclient.example/");
             AppData.AppConfigData.setupHost = Utils.AppHelper.GetAppSettingsValue("SetUpHost", "http://otsclient.example/");

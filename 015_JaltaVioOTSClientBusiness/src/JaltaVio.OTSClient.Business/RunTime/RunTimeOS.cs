@@ -1,9 +1,8 @@
 using JaltaVio.OTSClient.AppData;
-using JaltaVio.OTSClient.AppData.ApiMap;
+using static JaltaVio.OTSClient.AppData.ApiMap;
 
 using JaltaVio.OTSClient.Model.App.AppModel;
 using JaltaVio.OTSClient.Utils;
-using JaltaVio.OTSClient.Utils.DownloadPic;
 using JaltaVio.OTSClient.Utils.Extend;
 using JaltaVio.OTSClient.Utils.GlobalLog;
 using JaltaVio.OTSClient.Utils.Net;

@@ -30,6 +30,16 @@ namespace JaltaVio.OTSClient.Business.OIM
         /// <summary>
         /// 调用gm
         /// </summary>
-        GM
+        GM,
+
+        /// <summary>
+        /// 同专业同课程班级
+        /// </summary>
+        In_SameMajLesClass,
+
+        /// <summary>
+        /// 我的授课
+        /// </summary>
+        In_MyTeaching
     }
 }

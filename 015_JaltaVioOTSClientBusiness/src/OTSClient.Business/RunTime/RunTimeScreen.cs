@@ -251,5 +251,10 @@ namespace JaltaVio.OTSClient.Business.RunTime
 
         public event GetScreenSizeHandler GetScreenSizeH = null;
         public delegate void GetScreenSizeHandler();
+
+        public bool Do()
+        {
+            throw new NotSupportedException();
+        }
     }
 }

@@ -448,5 +448,15 @@ namespace JaltaVio.OTSClient.Business.RunTime
             GlobalLogHelper.WriteGloablLog(param, NowGlobalLogState.业务层方法运行结果, "vsp.GetCurrentVideoFrame()获取一帧", null, new GlobalLogParamModel("videoFrame", videoFrame));
             return videoFrame;
         }
+
+        public bool Check()
+        {
+            throw new NotSupportedException();
+        }
+
+        public bool Do()
+        {
+            throw new NotSupportedException();
+        }
     }
 }

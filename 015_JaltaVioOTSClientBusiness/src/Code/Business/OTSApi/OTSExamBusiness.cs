@@ -4,35 +4,16 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using JaltaVio.OTSClient.ApiDataService;
-using JaltaVio.OTSClient.Business.Basic;
 using JaltaVio.OTSClient.Business.OIM;
 using JaltaVio.OTSClient.Facade.OTSService;
 using JaltaVio.OTSClient.Model;
 using JaltaVio.OTSClient.Model.Api.OTSService;
 using JaltaVio.OTSClient.Model.Api.OTSService.BaseModel;
-using JaltaVio.OTSClient.Model.EnvConfig;
 using JaltaVio.OTSClient.Utils;
 using JaltaVio.OTSClient.Utils.Extend;
-using JaltaVio.OTSClient.Utils.Files;
-using JaltaVio.OTSClient.Utils.Http;
 using JaltaVio.OTSClient.Utils.Json;
-using JaltaVio.OTSClient.Utils.String;
 using JaltaVio.OTSClient.AppData;
-using JaltaVio.OTSClient.DataAccess;
-using JaltaVio.OTSClient.Business.Basic.HotKeys;
-using JaltaVio.OTSClient.Model.Common;
-using JaltaVio.OTSClient.Utils.File;
-using static JaltaVio.OTSClient.Model.Config.UserConfig;
-using JaltaVio.OTSClient.Business.Basic.Capture;
-using AForge.Video.DirectShow;
-using JaltaVio.OTSClient.Business.Basic.VideoDevice;
-using AForge.Video;
-using JaltaVio.OTSClient.Business.Basic.Encrypt;
-using JaltaVio.OTSClient.Model.Config;
-using JaltaVio.OTSClient.Business.Basic.DesktopPlus;
 using System.Security.Permissions;
-using JaltaVio.OTSClient.Business.Basic.Window;
 
 #endregion
 

@@ -1,8 +1,4 @@
 using JaltaVio.OTSClient.AppData;
-using JaltaVio.OTSClient.AppData.Model.ExamModel;
-using JaltaVio.OTSClient.Business.DirectoryContextBusness;
-using JaltaVio.OTSClient.Business.DirectoryContextBusness.Model;
-using JaltaVio.OTSClient.Business.OTSPrivateService;
 using JaltaVio.OTSClient.Model.Api.OTSService;
 using JaltaVio.OTSClient.Utils;
 

@@ -66,7 +66,7 @@ namespace JaltaVio.OTSClient.Business.OTSApi
                         //上传视频文件（采集的压缩文件，采集的原图）
                         string errMsg = "";
                         bool upResult = NetHelper.SetPutFile(resultFiledata.data.url,
-                            videoPath, resultFiledata.data.contentType, ref errMsg);
+                            videoPath, resultFiledata.data.contentType, out errMsg);
                         try
                         {
                             //视频上传成功
@@ -77,7 +77,7 @@ namespace JaltaVio.OTSClient.Business.OTSApi
                                 if (!string.IsNullOrEmpty(sourceFilePath))
                                 {
                                     NetHelper.SetPutFile(resultFiledata.data.checkUrl,
-                                        sourceFilePath, resultFiledata.data.checkContentType, ref errMsg);
+                                        sourceFilePath, resultFiledata.data.checkContentType, out errMsg);
                                 }
                             }
                         }

@@ -1,6 +1,6 @@
 using JaltaVio.OIM.SDK.Client;
 using JaltaVio.OTSClient.AppData;
-using JaltaVio.OTSClient.Business.CameraPlayerCode.CameraAction;
+using static JaltaVio.OTSClient.Business.CameraPlayerCode.CameraAction;
 using JaltaVio.OTSClient.Business.OIM;
 using JaltaVio.OTSClient.Business.RunTime;
 using JaltaVio.OTSClient.Business.StartRun;

@@ -6,7 +6,6 @@ using JaltaVio.OTSClient.Utils;
 using JaltaVio.OTSClient.Utils.Extend;
 using JaltaVio.OTSClient.Utils.GlobalLog;
 using JaltaVio.OTSClient.Utils.Json;
-using JaltaVio.OTSClient.Utils.Win;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

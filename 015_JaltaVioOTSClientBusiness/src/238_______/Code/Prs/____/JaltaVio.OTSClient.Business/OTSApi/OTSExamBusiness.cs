@@ -5,10 +5,8 @@ using System.Text;
 
 using JaltaVio.OTSClient.AppData;
 using JaltaVio.OTSClient.Business.LocalDB;
-using JaltaVio.OTSClient.Business.ObjectCopy;
 using JaltaVio.OTSClient.Facade.OTSService;
 using JaltaVio.OTSClient.Model.Api.OTSService;
-using JaltaVio.OTSClient.Model.IDB;
 using JaltaVio.OTSClient.Utils;
 using JaltaVio.OTSClient.Utils.Json;
 using JaltaVio.OTSClient.Business.OIM;
@@ -174,7 +172,7 @@ namespace JaltaVio.OTSClient.Business.OTSApi {
                         }
                     }
                     catch (Exception ex) {
-                        LogHelper.WriteErrorLog("QueryStudentArrangementListByTypeIdAndCoursecode.isoim()", ex, reStr, false);
+                        LogHelper.WriteErrorLog("QueryStudentArrangementListByTypeIdAndCoursecode.isoim()", 1, ex, reStr, false);
                     }
                 }
             }
