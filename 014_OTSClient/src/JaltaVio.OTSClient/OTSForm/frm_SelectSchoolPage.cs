@@ -83,7 +83,8 @@ namespace JaltaVio.OTSClient.OTSForm
             }
             GlobalLogHelper.WriteGloablLog(glp, NowGlobalLogState.Running, "选择学校", null, new GlobalLogParamModel("schoolCode", school.schoolCode));
             AppConfigData.schoolCode = school.schoolCode;
-            OTSUnifiedVersionManagementBusiness.SetHighPrioritySchool(school.schoolCode, school.schoolName);
+            UnifiedVersionAppData.highPrioritySchool = new SelectSchoolVersionInfo { selectSchoolCode = school.schoolCode, selectSchoolName = school.schoolName };
+            OTSUnifiedVersionManagementBusiness.SaveAppDataSelectSchoolVersion();
 
             new frm_CheckVersion().Show();
             this.Close();
