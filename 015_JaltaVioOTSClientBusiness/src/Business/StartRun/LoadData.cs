@@ -19,19 +19,19 @@ namespace JaltaVio.OTSClient.Business.StartRun
             //写死公钥秘钥
             var sb = new StringBuilder();
             sb.Append("<RSAKeyValue>");
-            sb.Append("<Modulus>MANAGE_KEY_MODULUS</Modulus>");
+            sb.Append("<Modulus>gch8hrOj3rWQk9oKE7Fp3vcHPgeLJ0XH8Je+o8aBZK0p4YOLsMiwhFCDoNPqloqy4CGKLv91HW1itfIJj2ORz0Owppw33norsAw/0aKVNrj9ETi832163iblXbYslhY9pKDkC/URZiGYA6vVLHOcWhxvDD8XpqHgzz73+XxADu8=</Modulus>");
             sb.Append("<Exponent>AQAB</Exponent>");
-            sb.Append("<P>MANAGE_KEY_P</P>");
-            sb.Append("<Q>MANAGE_KEY_Q</Q>");
-            sb.Append("<DP>MANAGE_KEY_DP</DP>");
-            sb.Append("<DQ>MANAGE_KEY_DQ</DQ>");
-            sb.Append("<InverseQ>MANAGE_KEY_INVERSEQ</InverseQ>");
-            sb.Append("<D>MANAGE_KEY_D</D>");
+            sb.Append("<P>z2PrQFKcpegshMwt7O7bQJJM3flIpvDTqdHrLn3s1hB9oJk1NZJ/RhlJk7UjqtPZUR4q0VsW1fCyvqn0TKkKvw==</P>");
+            sb.Append("<Q>oDPj2ocrwbmjAsAhkxM2dQ7lut/4IshL3b6T1Jns3rldJ9z/aCoHux/oTCTuch5DDzcZVlpGDIckW0ZXyyD30Q==</Q>");
+            sb.Append("<DP>ULAVZU8+9yWfvIMcEyTTVQoWsf49EAZ+s4GiuNHxhU+hMQyqsQ8wSXupLri5Ccumr3LHQfDor5AYWyoQjIrwTQ==</DP>");
+            sb.Append("<DQ>Bij4ofaAoDpbIkfxAo7CkU25V641BGFfSW+Cj7I7gXTvOBEvYPn8wh0/+W2SHaE8QuGDf+aIuwKXS0sxJQZngQ==</DQ>");
+            sb.Append("<InverseQ>cSM5BoyhE2ovIlxqiL4FOHMuV0t4/kdHlRHIu+rnuAsTgtlHRJcihEXfIeDm/c0xLgYTNwLaN+w0NAfGQFitRw==</InverseQ>");
+            sb.Append("<D>SPLM89XjZRo/Eqv7AAi3zoihfH82+zMg6B4THPFF57XhlY2gJhUYCrdK1UpoUIfTdWHEzxft10WVt1k9gGhiGwR9lhx0Kwnuj9FnKN2QQby6lc7fXVsEWsYqKScVn7FTKQBK9UB0Rxpl0ZzLHonaFOs2vp5OM8+wC9KclxyhseE=</D>");
             sb.Append("</RSAKeyValue>");
             JaltaVio.OTSClient.AppData.Encryption.ManageKeys.S2C_C_PrivateKey = sb.ToString();
             var sb2 = new StringBuilder();
             sb2.Append("<RSAKeyValue>");
-            sb2.Append("<Modulus>MANAGE_KEY_MODULUS</Modulus>");
+            sb2.Append("<Modulus>gch8hrOj3rWQk9oKE7Fp3vcHPgeLJ0XH8Je+o8aBZK0p4YOLsMiwhFCDoNPqloqy4CGKLv91HW1itfIJj2ORz0Owppw33norsAw/0aKVNrj9ETi832163iblXbYslhY9pKDkC/URZiGYA6vVLHOcWhxvDD8XpqHgzz73+XxADu8=</Modulus>");
             sb2.Append("<Exponent>AQAB</Exponent>");
             sb2.Append("</RSAKeyValue>");
             JaltaVio.OTSClient.AppData.Encryption.ManageKeys.S2C_S_PublicKey = sb2.ToString();
