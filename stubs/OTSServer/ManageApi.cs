@@ -334,9 +334,13 @@ namespace JaltaVio.OTSClient.StandInServer
                     imgBase64 = logo != null && File.Exists(logo) ? Convert.ToBase64String(File.ReadAllBytes(logo)) : ""
                 });
                 data.schoolPinYin[code] = pinyin;
-                string letter = pinyin.Length > 0 ? pinyin.Substring(0, 1).ToUpper() : "#";
-                if (!data.keywordDic.ContainsKey(letter)) data.keywordDic[letter] = new List<string>();
-                data.keywordDic[letter].Add(name);
+                //关键字(名称、拼音、拼音首字母) → 学校编号：客户端按输入包含的关键字筛选学校编号
+                string letters = string.Concat(name.Select(c => StringHelper.GetFirstSpellCode(c.ToString())));
+                foreach (string key in new[] { name, pinyin, letters })
+                {
+                    if (!data.keywordDic.ContainsKey(key)) data.keywordDic[key] = new List<string>();
+                    data.keywordDic[key].Add(code);
+                }
             }
             return data;
         }

@@ -152,7 +152,7 @@ namespace JaltaVio.OTSClient.OTSControls
                 {
                     spellCodeLabel = new Label();
                     spellCodeLabel.Font = new Font("黑体", 12, FontStyle.Regular);
-                    spellCodeLabel.ForeColor = Color.FromArgb(0x01, 0x45, 0x49, 0x4d);
+                    spellCodeLabel.ForeColor = Color.FromArgb(0xFF, 0x45, 0x49, 0x4d);
                     spellCodeLabel.Location = new Point(0, top);
                     spellCodeLabel.Name = $"spellCode_{item}";
                     spellCodeLabel.Text = item;
@@ -163,7 +163,7 @@ namespace JaltaVio.OTSClient.OTSControls
 
                     control_ImageButton sideBarLabel = new control_ImageButton();
                     sideBarLabel.ButtonTextFont = new Font("黑体", 9, FontStyle.Regular);
-                    sideBarLabel.ButtonText_Normal = Color.FromArgb(0x01, 0x45, 0x49, 0x4d);
+                    sideBarLabel.ButtonText_Normal = Color.FromArgb(0xFF, 0x45, 0x49, 0x4d);
                     sideBarLabel.Name = $"spellCodeSideBar_{item}";
                     sideBarLabel.ButtonText = item;
                     sideBarLabel.ButtonData = item;
@@ -184,7 +184,7 @@ namespace JaltaVio.OTSClient.OTSControls
                     schoolLabel.Name = $"selectSchool+{item2.schoolCode}";
                     schoolLabel.Text = item2.schoolName;
                     schoolLabel.AutoSize = true;
-                    schoolLabel.ForeColor = Color.FromArgb(0x01, 0x45, 0x49, 0x4d);
+                    schoolLabel.ForeColor = Color.FromArgb(0xFF, 0x45, 0x49, 0x4d);
                     schoolLabel.Click += SelectSchool;
                     schoolLabel.Cursor = Cursors.Hand;
                     schoolLabel.MouseHover += flowLayoutPanel1_MouseHover;
@@ -214,7 +214,7 @@ namespace JaltaVio.OTSClient.OTSControls
                         selectedSchoolCB.Size = new Size(schoolLabel.Height, schoolLabel.Height);
                         selectedSchoolCB.Location = new Point(leftSet, top2);
                         schoolPanel.Controls.Add(selectedSchoolCB);
-                        schoolLabel.ForeColor = Color.FromArgb(1, 0, 106, 255);
+                        schoolLabel.ForeColor = Color.FromArgb(255, 0, 106, 255);
                     }
                     top = top + schoolLabel.Height + (schoolLabel.Height / 3);
                 }
@@ -275,13 +275,13 @@ namespace JaltaVio.OTSClient.OTSControls
                 {
                     if (item is Label)
                     {
-                        item.ForeColor = Color.FromArgb(0x01, 0x45, 0x49, 0x4d);
+                        item.ForeColor = Color.FromArgb(0xFF, 0x45, 0x49, 0x4d);
                     }
                 }
             }
 
             Label label = (Label)sender;
-            label.ForeColor = Color.FromArgb(1, 0, 106, 255);
+            label.ForeColor = Color.FromArgb(255, 0, 106, 255);
             Point point = label.Location;
             int top = point.Y;
             int left = label.Width;
@@ -400,7 +400,7 @@ namespace JaltaVio.OTSClient.OTSControls
             name.Width = this.flowLayoutPanel1.Width - 10;
             name.TextAlign = ContentAlignment.MiddleCenter;
             name.Font = new Font("黑体", 9, FontStyle.Regular);
-            name.ForeColor = Color.FromArgb(0x01, 0x66, 0x6A, 0x77);
+            name.ForeColor = Color.FromArgb(0xFF, 0x66, 0x6A, 0x77);
             name.Text = txt;
             this.flowLayoutPanel1.Controls.Add(name);
         }
