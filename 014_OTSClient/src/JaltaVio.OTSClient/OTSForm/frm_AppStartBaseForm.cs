@@ -123,7 +123,7 @@ namespace JaltaVio.OTSClient.OTSForm
         /// </summary>
         public void SetHeight(int height)
         {
-            ClientSize = new Size(ClientSize.Width, headHeight + height + footHeight);
+            ClientSize = new Size(ClientSize.Width, panel_Head.Height + height + panel_Foot.Height);
         }
 
         /// <summary>

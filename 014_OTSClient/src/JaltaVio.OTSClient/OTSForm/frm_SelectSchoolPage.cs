@@ -46,11 +46,12 @@ namespace JaltaVio.OTSClient.OTSForm
             // 
             this.selectSchoolControl.Location = new Point(27, 140);
             this.selectSchoolControl.Name = "selectSchoolControl";
-            this.selectSchoolControl.Size = new Size(306, 410);
             this.selectSchoolControl.UXEvent += new EventHandler(this.selectSchoolControl_UXEvent);
             // 
             // frm_SelectSchoolPage
             // 
+            this.AutoScaleDimensions = new SizeF(6F, 12F);
+            this.AutoScaleMode = AutoScaleMode.Font;
             this.ClientSize = new Size(360, 600);
             this.Controls.Add(this.selectSchoolControl);
             this.Controls.Add(this.lab_Title);
