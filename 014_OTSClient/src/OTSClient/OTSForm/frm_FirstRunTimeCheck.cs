@@ -956,6 +956,7 @@ namespace JaltaVio.OTSClient.OTSForm
                                                 url =debugPageUrl;
                                             }
                                                 cin.CheckState = EnumCheckState.成功;
+                                            AppPageData.isCompleteStartService = true;
                                             ClientMain.InitWebBrowser(url);
                                             GlobalLogHelper.WriteGloablLog(startServiceSGlp, NowGlobalLogState.方法开始加载, $"startService url:{url}", null);
                                         }
