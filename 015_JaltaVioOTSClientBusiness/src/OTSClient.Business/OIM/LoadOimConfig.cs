@@ -5,7 +5,7 @@ using System.Collections.Generic;
 namespace JaltaVio.OTSClient.Business.OIM
 {
     /// <summary>
-    /// OIM 消息服务的配置：是否启用、服务地址来自租户配置（app_IsUseOim、app_OimServerHost），租户为学校编码
+    /// OIM 消息服务的配置：是否启用、服务地址来自租户配置（IsUseOim、OimServerHost、OimInterval），租户为学校编码
     /// </summary>
     public static class LoadOimConfig
     {
@@ -16,13 +16,14 @@ namespace JaltaVio.OTSClient.Business.OIM
 
         public static bool isUseOim()
         {
-            return SessionConfigInfoData.Get<bool>("app_IsUseOim", false);
+            return SessionConfigInfoData.Get<bool>("IsUseOim", false);
         }
 
         public static void initOim()
         {
             OimClientConfig.Tenant = AppConfigData.schoolCode ?? "";
-            OimClientConfig.ServerHost = SessionConfigInfoData.Get<string>("app_OimServerHost", "").TrimEnd('/');
+            OimClientConfig.ServerHost = SessionConfigInfoData.Get<string>("OimServerHost", "").TrimEnd('/');
+            OimClientConfig.Interval = SessionConfigInfoData.Get<int>("OimInterval", 2000);
         }
     }
 
