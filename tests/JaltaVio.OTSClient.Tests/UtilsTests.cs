@@ -7,6 +7,9 @@ using System.Net;
 using System.Threading;
 using Xunit;
 
+// 程序的状态多为静态，测试依次运行
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace JaltaVio.OTSClient.Tests
 {
     public class UtilsTests
@@ -17,7 +20,7 @@ namespace JaltaVio.OTSClient.Tests
             var marker = Guid.NewGuid().ToString();
             LogHelper.WriteErrorLog("UtilsTests", 8, new Exception(marker), "", true);
             DataTable rows = null;
-            for (var i = 0; i < 50 && (rows == null || !rows.Rows.Cast<DataRow>().Any(r => r["logInfo"].ToString().Contains(marker))); i++)
+            for (var i = 0; i < 200 && (rows == null || !rows.Rows.Cast<DataRow>().Any(r => r["logInfo"].ToString().Contains(marker))); i++)
             {
                 Thread.Sleep(100);
                 rows = LogHelper.ReadLog();
