@@ -50,7 +50,7 @@ namespace JaltaVio.OTSClient.OTSControls.SoundRecorderCode {
         /// <returns></returns>
         public static void StartVoiceTest() {
             var soundGuid = Guid.NewGuid().ToString();
-            var dir = "{0}\\OTSClientData\\Users\\{1}\\{2}\\{3}\\".StrFormat(AppHelper.AppUserDir, AppConfigData.schoolCode, LoginUserInfo.userName, "RecorderTempFolder");
+            var dir = Path.Combine(AppHelper.AppUserDir, "OTSClientData", "Users", AppConfigData.schoolCode, LoginUserInfo.userName, "RecorderTempFolder") + Path.DirectorySeparatorChar;
             if (!Directory.Exists(dir))
                 Directory.CreateDirectory(dir);
             var recordFileName = $"{dir}{soundGuid}.mp3";
@@ -71,7 +71,7 @@ namespace JaltaVio.OTSClient.OTSControls.SoundRecorderCode {
         /// <returns></returns>
         public static void StartRecorderVoice() {
             var soundGuid = Guid.NewGuid().ToString();
-            var dir = "{0}\\OTSClientData\\Users\\{1}\\{2}\\{3}\\".StrFormat(AppHelper.AppUserDir, AppConfigData.schoolCode, LoginUserInfo.userName, "RecorderFolder");
+            var dir = Path.Combine(AppHelper.AppUserDir, "OTSClientData", "Users", AppConfigData.schoolCode, LoginUserInfo.userName, "RecorderFolder") + Path.DirectorySeparatorChar;
             if (!Directory.Exists(dir))
                 Directory.CreateDirectory(dir);
             var recordFileName = $"{dir}{soundGuid}.mp3";
@@ -124,7 +124,7 @@ namespace JaltaVio.OTSClient.OTSControls.SoundRecorderCode {
         /// <returns></returns>
         public static OTSResultData<string> ReUploadSoundFile(string appid, string questionId) {
             var resultModel = new OTSResultData<string>();
-            var dir = "{0}\\OTSClientData\\Users\\{1}\\{2}\\{3}\\".StrFormat(AppHelper.AppUserDir, AppConfigData.schoolCode, LoginUserInfo.userName, "RecorderFolder");
+            var dir = Path.Combine(AppHelper.AppUserDir, "OTSClientData", "Users", AppConfigData.schoolCode, LoginUserInfo.userName, "RecorderFolder") + Path.DirectorySeparatorChar;
             var recordFileName = $"{dir}{appid}.mp3";
             resultModel = UploadFileAndGetUrl(recordFileName, appid, questionId);
 
