@@ -1,5 +1,5 @@
 // 替身：DirectShow 下的视频输入设备（真实的是 Windows 的摄像头驱动）；Camera_NET 与 AForge 两个替身共用这一台设备
-// 只有一台设备 "stand-in camera"。画面取自环境变量 OTS_STANDIN_CAMERA_IMAGE 指向的图片；没有该图片时在代码里画：
+// 只有一台设备 "stand-in camera"（环境变量 OTS_STANDIN_CAMERA_DEVICE 写成 "名称|设备路径" 时换成那台，如一台软件虚拟摄像头）。画面取自环境变量 OTS_STANDIN_CAMERA_IMAGE 指向的图片；没有该图片时在代码里画：
 // 背景上一张标记色（MarkerColor，ViewFaceCore 替身按此色找人脸）的椭圆脸，带眼睛和嘴，并写上这一帧的时间
 using System;
 using System.Drawing;
@@ -9,8 +9,11 @@ namespace DirectShowLib
 {
     internal static class StandInVideoDevice
     {
-        public const string Name = "stand-in camera";
-        public const string DevicePath = @"@device:pnp:\\?\usb#vid_0000&pid_0000&mi_00#standin#{65e8773d-8f56-11d0-a3b9-00a0c9223196}\global";
+        public const string DeviceVariable = "OTS_STANDIN_CAMERA_DEVICE";
+        public static string Name => Device()[0];
+        public static string DevicePath => Device()[1];
+        private static string[] Device() => (Environment.GetEnvironmentVariable(DeviceVariable)
+            ?? @"stand-in camera|@device:pnp:\\?\usb#vid_0000&pid_0000&mi_00#standin#{65e8773d-8f56-11d0-a3b9-00a0c9223196}\global").Split('|');
         public const string ImageVariable = "OTS_STANDIN_CAMERA_IMAGE";
         public static readonly Color MarkerColor = Color.FromArgb(230, 180, 140);
 

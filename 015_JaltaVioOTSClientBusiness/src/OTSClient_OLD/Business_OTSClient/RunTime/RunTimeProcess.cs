@@ -347,8 +347,7 @@ namespace JaltaVio.OTSClient.Business.RunTime
             {
                 Guid guid = Guid.NewGuid();
                 epsc.appId = guid;
-                OpenOneProcessNoParam(FindDLLNameAndEndProcessGlp, epsc, pname, path); //打开新进程后，进程返回数据写入内存
-                return true;
+                return OpenOneProcessNoParam(FindDLLNameAndEndProcessGlp, epsc, pname, path); //打开新进程后，进程返回数据写入内存
             }
             catch (Exception ex)
             {
