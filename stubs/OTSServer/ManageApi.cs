@@ -130,6 +130,8 @@ namespace JaltaVio.OTSClient.StandInServer
                     }
                 case "/log/savealllogdata":
                     {
+                        //学校不存在时不收：0 行，客户端留着本地日志
+                        if (Store.School(schoolCode) == null) { Fail(ref state, ref msg, "学校代码不存在"); return 0; }
                         string json = Unzip((string)param);
                         var all = JsonConvert.DeserializeObject<AllLogInfo>(json);
                         int rows = (all.LogInfo?.Count ?? 0) + (all.cameraInfo?.Count ?? 0);

@@ -166,7 +166,8 @@ namespace JaltaVio.OTSClient.Utils
                 string arguments = "";
                 if (!taskkill)
                 {
-                    arguments = string.Join(",", args).Trim();
+                    //整体加双引号：启动参数（单引号写的 JSON）原样成为新进程的 args[0]，Mono 不再去掉其中的单引号
+                    arguments = "\"" + string.Join(",", args).Trim() + "\"";
                 }
                 else
                 {
