@@ -609,7 +609,7 @@ namespace JaltaVio.OTSClient.OTSForm
             catch (Exception ex)
             {
                 LogHelper.WriteErrorLog("CheckCpuInfo()", 8, ex);
-                GlobalLogHelper.WriteGloablLog(glpc, NowGlobalLogState.方法中, $"CheckCpuInfo出现异常", ex, null);
+                GlobalLogHelper.WriteGloablLog(glpc, NowGlobalLogState.方法中, $"CheckCpuInfo出现异常", ex);
             }
             GlobalLogHelper.WriteGloablLog(glpc, NowGlobalLogState.方法运行结束, "CheckCpuInfo运行结束", null);
         }
