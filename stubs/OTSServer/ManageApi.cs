@@ -120,7 +120,8 @@ namespace JaltaVio.OTSClient.StandInServer
                             schoolName = (string)school["schoolName"],
                             schoolDesc = (string)school["desc"],
                             schoolLogo = string.Format("Files/{0}/Logo/logo.png", ((string)school["schoolCode"]).ToLower()),
-                            version = Versions(p.tenantCode, p.appIdentity).Select(v => v.version).FirstOrDefault()
+                            //学校当前的版本：有两条更新路径时是旧的一条（另一条是可选的新版本）
+                            version = Versions(p.tenantCode, p.appIdentity).Take(2).Select(v => v.version).LastOrDefault()
                         };
                     }
                 case "/versionapi/updatecountup":

@@ -166,7 +166,7 @@ namespace JaltaVio.OTSClient.Utils
                 string arguments = "";
                 if (!taskkill)
                 {
-                    arguments = string.Join(",", args).Trim();
+                    arguments = "\"" + string.Join(",", args).Trim() + "\""; //加双引号：单引号写的 JSON 作为一个参数原样传入
                 }
                 else
                 {

@@ -22,7 +22,13 @@ namespace JaltaVio.OTSClient.Business.VersionManage
         /// </summary>
         public static SchoolVerInfoModel GetSchoolVerInfo(string schoolCode, string appIdentity)
         {
-            return AppVerManage.GetSchoolVerInfo(schoolCode, appIdentity);
+            var info = AppVerManage.GetSchoolVerInfo(schoolCode, appIdentity);
+            if (info != null && !string.IsNullOrEmpty(info.version))
+            {
+                //调用方随后以 AppConfigData.appVersion 显示版本
+                AppConfigData.appVersion = info.version;
+            }
+            return info;
         }
     }
 }

@@ -235,7 +235,7 @@ namespace JaltaVio.OTSClient.Update.AutoUpdateHelper
             GlobalLogHelper.WriteGloablLog(gloablLogPararm, NowGlobalLogState.NowCreateEnter, "AutoUpdater.RollBack()开始加载", null);
             foreach (var file in CommonUnitity.gdownloadFileList)//copy本次下载到的文件
             {
-                string oldPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ExtensionWithoutUnderline(file.FileFullName));
+                string oldPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ExtensionWithoutUnderline(file.FileFullName).Replace('\\', Path.DirectorySeparatorChar));
                 GlobalLogHelper.WriteGloablLog(gloablLogPararm, NowGlobalLogState.NowCreateEnter, "oldPath", null, new GlobalLogParamModel("oldPath", oldPath));
 
                 try
@@ -318,8 +318,8 @@ namespace JaltaVio.OTSClient.Update.AutoUpdateHelper
                             {
                                 fileName = fileName.Remove(0, 1);
                             }
-                            //对文件名称进行拼接，拼接成程序中的文件名
-                            fileName = AgainMontageFileName(fileName);
+                            //对文件名称进行拼接，拼接成程序中的文件名（目录分隔符同服务器清单，用‘\’）
+                            fileName = AgainMontageFileName(fileName).Replace(Path.DirectorySeparatorChar, '\\');
                             config.UpdateFileList.Add(new LocalFile
                             {
                                 LastVer = finfo.FileVersion,

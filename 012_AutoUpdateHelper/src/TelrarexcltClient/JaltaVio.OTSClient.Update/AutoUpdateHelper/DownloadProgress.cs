@@ -53,7 +53,7 @@ namespace JaltaVio.OTSClient.Update.AutoUpdateHelper
                 while (downloadFileList.Count > 0)
                 {
                     DownloadFileInfo file = downloadFileList[0];
-                    string filePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file.FileFullName.Replace("._", "."));
+                    string filePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file.FileFullName.Replace("._", ".").Replace('\\', Path.DirectorySeparatorChar));
                     Invoke((Action)(() =>
                     {
                         labelFile.Text = "正在下载：" + file.FileFullName;
