@@ -5,15 +5,20 @@ cd "$(dirname "$0")"
 dotnet build JaltaVio.OTSClient.slnx
 runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe"
 cd tests/JaltaVio.OTSClient.Tests/bin/Debug/net48
-rm -f test.log test.rc test.pid
-(set +e; xvfb-run -a sh -c 'echo $$ > test.pid; exec mono "$0" JaltaVio.OTSClient.Tests.dll -noshadow' "$runner" > test.log 2>&1; echo $? > test.rc) &
-# Mono 卸载测试域时偶尔卡在程序仍未完成的网络请求上：测试全部跑完 60 秒后仍未退出，就结束它，按输出判定结果
-finished=""
-while [ ! -f test.rc ]; do
-  if [ -z "$finished" ] && grep -q '^  Finished:' test.log; then finished=$SECONDS; fi
-  if [ -n "$finished" ] && (( SECONDS - finished > 60 )); then kill "$(cat test.pid)"; fi
-  sleep 2
+failed=0
+# 程序的状态多为静态（窗体、计时器、后台线程），每个测试类在各自的进程里运行
+for cls in $(cd ../../../ && ls *Tests.cs | sed 's/\.cs$//'); do
+  rm -f test.log test.rc test.pid
+  (set +e; xvfb-run -a sh -c 'echo $$ > test.pid; exec mono "$0" JaltaVio.OTSClient.Tests.dll -noshadow -class "$1"' "$runner" "JaltaVio.OTSClient.Tests.$cls" > test.log 2>&1; echo $? > test.rc) &
+  # Mono 卸载测试域时偶尔卡在程序仍未完成的网络请求上：测试跑完 60 秒后仍未退出，就结束它，按输出判定结果
+  finished=""
+  while [ ! -f test.rc ]; do
+    if [ -z "$finished" ] && grep -q '^  Finished:' test.log; then finished=$SECONDS; fi
+    if [ -n "$finished" ] && (( SECONDS - finished > 60 )); then kill "$(cat test.pid)"; fi
+    sleep 1
+  done
+  cat test.log
+  if [ -n "$finished" ] && ! grep -q '\[FAIL\]' test.log; then continue; fi
+  [ "$(cat test.rc)" = 0 ] || { echo "FAILED: $cls"; failed=1; }
 done
-cat test.log
-if [ -n "$finished" ] && ! grep -q '\[FAIL\]' test.log && grep -q '^  Finished:' test.log; then exit 0; fi
-exit "$(cat test.rc)"
+exit $failed
