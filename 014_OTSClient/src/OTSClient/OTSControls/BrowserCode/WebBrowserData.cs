@@ -9,7 +9,7 @@ namespace JaltaVio.OTSClient.OTSControls.BrowserCode
     {
         public static IOTSCamera OTSCameraPlayer { get; set; }
         internal static SynchronizationContext OTSMainThread { get; set; }
-        internal static string NowRouteName { get; set; }
+        internal static string NowRouteName { get; set; } = "";
         public WebBrowserData()
         {
         }

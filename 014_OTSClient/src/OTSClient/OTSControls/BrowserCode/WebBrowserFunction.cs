@@ -67,6 +67,7 @@ namespace JaltaVio.OTSClient.OTSControls.BrowserCode
                 {
                     WebBrowserJsFunction.callBackData(new string[] { data.callBack, callBackStr });
                 }
+                str2 = callBackStr;
             }
             catch (Exception exception)
             {
