@@ -93,6 +93,25 @@ int GetDeviceCaps(HDC hdc, int index)
     }
 }
 
+/* ---------- imm32 ---------- */
+
+/* 桌面上只有一个输入上下文，记着输入法的开（中文）/关（英文）状态；没有窗口时没有上下文 */
+static BOOL ime_open;
+
+void *ImmGetContext(HWND hWnd) { return hWnd ? (void *)&ime_open : 0; }
+
+BOOL ImmGetOpenStatus(void *hIMC) { return hIMC ? ime_open : 0; }
+
+BOOL ImmSetOpenStatus(void *hIMC, BOOL fOpen)
+{
+    if (!hIMC)
+        return 0;
+    ime_open = fOpen != 0;
+    return 1;
+}
+
+BOOL ImmReleaseContext(HWND hWnd, void *hIMC) { return hIMC != 0; }
+
 /* ---------- wininet ---------- */
 
 BOOL InternetGetConnectedState(int32_t *lpdwFlags, int32_t dwReserved)

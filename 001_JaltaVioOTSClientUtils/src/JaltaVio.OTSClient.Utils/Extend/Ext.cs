@@ -38,14 +38,15 @@ namespace JaltaVio.OTSClient.Utils.Extend
         }
 
         /// <summary>
-        /// 对象属性转为 url 参数：url?k=v&amp;...（值已编码）
+        /// 对象属性转为 url 参数：url?k=v&amp;...（值已编码，字符串列表以逗号连接）
         /// </summary>
         public static string ToUriParam(this object obj, string url = "")
         {
             var pairs = new List<string>();
             foreach (var p in obj.GetType().GetProperties())
             {
-                pairs.Add(p.Name + "=" + HttpUtility.UrlEncode(Convert.ToString(p.GetValue(obj, null))));
+                var value = p.GetValue(obj, null);
+                pairs.Add(p.Name + "=" + HttpUtility.UrlEncode(value is IEnumerable<string> list ? string.Join(",", list) : Convert.ToString(value)));
             }
             return url + "?" + string.Join("&", pairs);
         }
