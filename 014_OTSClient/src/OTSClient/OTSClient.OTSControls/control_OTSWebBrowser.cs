@@ -95,6 +95,8 @@ namespace JaltaVio.OTSClient.OTSControls {
                 GlobalLogHelper.WriteGloablLog(gLogParam, NowGlobalLogState.开始, $"initWebBrowser结束");
             } catch(Exception ex) {
                 try {
+                    //浏览器没有起来：白屏提示留着，计时器不再把它隐藏
+                    JaltaVio.OTSClient.AppData.AppPageData.isCompleteStartService = false;
                     BaseForm.ClientMain.VisiableDownloadVCRuntimeLabel();
                     BaseForm.ClientMain.SetWhiteScreenErrorMsgLab(ex.ToString());
                     LogHelper.WriteErrorLog("白屏异常", 7, ex);
