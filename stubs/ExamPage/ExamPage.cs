@@ -38,7 +38,7 @@ namespace JaltaVio.OTSClient.ExamPage
             var page = browser.JavascriptObjectRepository.GetObject("otsClinetFunction");
             string json = Json.ToJson(new { code, param = "", data = data as string ?? Json.ToJson(data ?? ""), callBack = "page_" + code.ToLower() });
             Console.WriteLine("页面 → " + json);
-            string answer = (string)page.GetType().GetMethod("awaitSentData").Invoke(page, new object[] { json });
+            string answer = (string)page.GetType().GetMethod("awaitSentData").Invoke(page, new object[] { json }) ?? "";
             Console.WriteLine("程序 ← " + Cut(answer));
             Thread.Sleep(300);
             foreach (var script in browser.Scripts.Skip(printedScripts))
@@ -73,25 +73,25 @@ namespace JaltaVio.OTSClient.ExamPage
             Send("NOWPAGE", "home");
             Send("APPHOMERUN");
             Send("QUERYACTIVITYTYPELISTBYSTUDENTIDANDCOURSECODE", new { answerWay = 1 });
-            Send("QUERYSTUDENTARRANGEMENTLISTBYTYPEIDANDCOURSECODE", new { activitytypeid = "T1", pageNo = 1, pageSize = 10 });
+            Send("QUERYSTUDENTARRANGEMENTLISTBYTYPEIDANDCOURSECODE", new { activitytypeid = "T2", pageNo = 1, pageSize = 10 });
 
-            // 打开考试 A1001、暂存、交卷、看详情
-            Send("CHECKSTARTANSWERPAPER", new { arrangementId = "A1001" });
+            // 打开练习 A1003（不限次数）、暂存、交卷、看详情
+            Send("CHECKSTARTANSWERPAPER", new { arrangementId = "A1003" });
             var start = Send("STARTANSWERPAPER");
             string recordId = (string)JObject.Parse((string)start["data"])["answerPaperRecordId"];
             Send("NOWPAGE", "exam");
             var answers = Json.ToJson(new { questionAnswerList = new object[] { new { questionId = "Q111", content = "Q111B" }, new { questionId = "Q121", content = "[\"Q121A\",\"Q121C\"]" } } });
-            Send("TEMPSAVEANSWERPAPER", new { answerPaperRecordId = recordId, arrangementId = "A1001", paperAnswerResult = answers });
-            Send("SUBMITANSWERPAPER", new { answerPaperRecordId = recordId, arrangementId = "A1001", paperAnswerResult = answers });
+            Send("TEMPSAVEANSWERPAPER", new { answerPaperRecordId = recordId, arrangementId = "A1003", paperAnswerResult = answers });
+            Send("SUBMITANSWERPAPER", new { answerPaperRecordId = recordId, arrangementId = "A1003", paperAnswerResult = answers });
             Send("QUERYANSWERPAPERDETAILS", new { answerPaperRecordId = recordId, useType = "1" });
-            Send("QUERYARRANGEMENTSTATISTICSSTUDENTLIST", new { arrangementid = "A1001" });
+            Send("QUERYARRANGEMENTSTATISTICSSTUDENTLIST", new { arrangementid = "A1003" });
             Thread.Sleep(2000);
-            Send("TEMPSAVEANSWERPAPER", new { answerPaperRecordId = recordId, arrangementId = "A1001", paperAnswerResult = answers });
+            Send("TEMPSAVEANSWERPAPER", new { answerPaperRecordId = recordId, arrangementId = "A1003", paperAnswerResult = answers });
 
             // 缴费（替身账单不会被支付）、会话值、窗口模式、退出登录
             var qr = Send("GETPAYMENTQR", new { arrangementIds = "A1004" });
-            Send("GETPAYMENTRESULT", new { payCenterOrderNo = (string)JObject.Parse((string)qr["data"])["payCenterOrderNo"] });
-            Send("SETSESSIONDATA", new { key = "lastArrangement", setValue = "A1001" });
+            Send("GETPAYMENTRESULT", new { payCenterOrderNo = (string)qr["data"]["payCenterOrderNo"] });
+            Send("SETSESSIONDATA", new { key = "lastArrangement", setValue = "A1003" });
             Send("GETSESSIONDATA", new { key = "lastArrangement" });
             Send("SETNORMALWINDOW");
             Thread.Sleep(5000);

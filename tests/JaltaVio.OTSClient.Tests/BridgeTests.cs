@@ -73,7 +73,7 @@ namespace JaltaVio.OTSClient.Tests
                     typeof(WebBrowserData).GetProperty("OTSMainThread", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new WindowThread(BaseForm.ClientMain));
                     ready.Set();
                     Application.Run();
-                }) { IsBackground = true };
+                }) { IsBackground = true };  // 界面线程一直处理消息，到测试进程结束
                 ui.SetApartmentState(ApartmentState.STA);
                 ui.Start();
                 ready.WaitOne();
@@ -86,7 +86,6 @@ namespace JaltaVio.OTSClient.Tests
 
             public void Dispose()
             {
-                BaseForm.ClientMain.BeginInvoke(new Action(Application.ExitThread));
                 Server.Kill();
             }
         }
