@@ -13,7 +13,7 @@ for cls in $(cd ../../../ && ls *Tests.cs | sed 's/\.cs$//'); do
   # Mono 卸载测试域时偶尔卡在程序仍未完成的网络请求上：测试跑完 60 秒后仍未退出，就结束它，按输出判定结果
   finished=""
   while [ ! -f test.rc ]; do
-    if [ -z "$finished" ] && grep -q '^  Finished:' test.log; then finished=$SECONDS; fi
+    if [ -z "$finished" ] && grep -qs '^  Finished:' test.log; then finished=$SECONDS; fi
     if [ -n "$finished" ] && (( SECONDS - finished > 60 )); then kill "$(cat test.pid)"; fi
     sleep 1
   done
