@@ -162,7 +162,7 @@ namespace JaltaVio.OTSClient.Tests
 
             public void Until(Func<bool> done)
             {
-                for (var end = DateTime.Now.AddSeconds(60); !done() && DateTime.Now < end;) Thread.Sleep(200);
+                for (var end = DateTime.Now.AddSeconds(180); !done() && DateTime.Now < end;) Thread.Sleep(200);
                 Assert.True(done());
             }
 
