@@ -1,3 +1,5 @@
+using JaltaVio.OIM.SDK.Client.Data;
+using JaltaVio.OIM.SDK.Client.Facade;
 using JaltaVio.OIM.SDK.Client.TxIm;
 using JaltaVio.OTSClient.Assist.Business.FDBusiness;
 using JaltaVio.OTSClient.Assist.Business.FPBusiness;
@@ -13,6 +15,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using Xunit;
 using TxImMemoryFileControl = JaltaVio.OTSClient.Assist.Business.IMBusiness.TxImMemoryFileControl;
@@ -78,6 +81,9 @@ namespace JaltaVio.OTSClient.Tests
         [Fact]
         public void TxImMemoryFileControl_RegisterTXIMLogsInJoinsGroupAndRelaysMessages()
         {
+            // 主程序一侧先开好通道（ClientSession.RegisterTXIM），会话绑定过 exam1
+            TxImControl.InitTxim();
+            OimMessageData.LocalFilter.Add("exam1");
             var cloud = ITIMCloud.getTIMInstance();
             TxImMemoryFileControl.InitTrtc(new TIMService(cloud));
             new Thread(TxImMemoryFileControl.InitMemoryFile) { IsBackground = true }.Start();
@@ -94,6 +100,9 @@ namespace JaltaVio.OTSClient.Tests
             }
             Assert.Equal(1, cloud.GetLoginStatus());
             Assert.Contains(text, Json.ToObject<List<string>>(relayed));
+            for (var i = 0; i < 50 && !OimMessageData.messageList.ToArray().Any(m => m.messageBody == "hi"); i++) Thread.Sleep(100);
+            Assert.Contains(OimMessageData.messageList.ToArray(), m => m.messageBody == "hi");
+            ClientSession.UnInitTIM();
         }
 
         [Fact]
