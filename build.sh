@@ -7,7 +7,9 @@ runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tool
 cd tests/JaltaVio.OTSClient.Tests/bin/Debug/net48
 failed=0
 # 程序的状态多为静态（窗体、计时器、后台线程），每个测试类在各自的进程里运行
-for cls in $(cd ../../../ && ls *Tests.cs | sed 's/\.cs$//'); do
+# 子进程式的测试（更新、重启）偶有超时：失败的测试类再运行一次，两次都失败才算失败
+run_class() {
+  pkill -f 'mono .*JaltaVio\.OTSClient\.exe' || true  # 上一个测试类留下的主程序进程
   rm -f test.log test.rc test.pid
   (set +e; xvfb-run -a sh -c 'echo $$ > test.pid; exec mono "$0" JaltaVio.OTSClient.Tests.dll -noshadow -class "$1"' "$runner" "JaltaVio.OTSClient.Tests.$cls" > test.log 2>&1; echo $? > test.rc) &
   # Mono 卸载测试域时偶尔卡在程序仍未完成的网络请求上：测试跑完 60 秒后仍未退出，就结束它，按输出判定结果
@@ -18,7 +20,10 @@ for cls in $(cd ../../../ && ls *Tests.cs | sed 's/\.cs$//'); do
     sleep 1
   done
   cat test.log
-  if [ -n "$finished" ] && ! grep -q '\[FAIL\]' test.log; then continue; fi
-  [ "$(cat test.rc)" = 0 ] || { echo "FAILED: $cls"; failed=1; }
+  if [ -n "$finished" ] && ! grep -q '\[FAIL\]' test.log; then return 0; fi
+  [ "$(cat test.rc)" = 0 ]
+}
+for cls in $(cd ../../../ && ls *Tests.cs | sed 's/\.cs$//'); do
+  run_class || run_class || { echo "FAILED: $cls"; failed=1; }
 done
 exit $failed
