@@ -86,6 +86,9 @@ namespace JaltaVio.OTSClient.Tests
 
             public void Dispose()
             {
+                // 服务器地址回到测试配置里的那个（之后的测试不再连这台替身服务器）
+                ManageServiceFaceBase.ServerHostList.Clear();
+                ServerHostListService.LoadLocalServerHostList();
                 Server.Kill();
             }
         }
