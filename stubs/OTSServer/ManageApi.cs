@@ -120,7 +120,8 @@ namespace JaltaVio.OTSClient.StandInServer
                             schoolName = (string)school["schoolName"],
                             schoolDesc = (string)school["desc"],
                             schoolLogo = string.Format("Files/{0}/Logo/logo.png", ((string)school["schoolCode"]).ToLower()),
-                            version = Versions(p.tenantCode, p.appIdentity).Select(v => v.version).FirstOrDefault()
+                            //学校当前的版本：有两条更新路径时是旧的一条（另一条是可选的新版本）
+                            version = Versions(p.tenantCode, p.appIdentity).Take(2).Select(v => v.version).LastOrDefault()
                         };
                     }
                 case "/versionapi/updatecountup":
@@ -130,6 +131,8 @@ namespace JaltaVio.OTSClient.StandInServer
                     }
                 case "/log/savealllogdata":
                     {
+                        //学校不存在时不收：0 行，客户端留着本地日志
+                        if (Store.School(schoolCode) == null) { Fail(ref state, ref msg, "学校代码不存在"); return 0; }
                         string json = Unzip((string)param);
                         var all = JsonConvert.DeserializeObject<AllLogInfo>(json);
                         int rows = (all.LogInfo?.Count ?? 0) + (all.cameraInfo?.Count ?? 0);
