@@ -33,10 +33,10 @@ namespace JaltaVio.OTSClient.ExamPage
         }
 
         /// <summary>页面调用 awaitSentData；data 为字符串时原样发送，否则发送其 JSON</summary>
-        static JObject Send(string code, object data = null)
+        static JObject Send(string code, object data = null, object param = null)
         {
             var page = browser.JavascriptObjectRepository.GetObject("otsClinetFunction");
-            string json = Json.ToJson(new { code, param = "", data = data as string ?? Json.ToJson(data ?? ""), callBack = "page_" + code.ToLower() });
+            string json = Json.ToJson(new { code, param = param ?? "", data = data as string ?? Json.ToJson(data ?? ""), callBack = "page_" + code.ToLower() });
             Console.WriteLine("页面 → " + json);
             string answer = (string)page.GetType().GetMethod("awaitSentData").Invoke(page, new object[] { json }) ?? "";
             Console.WriteLine("程序 ← " + Cut(answer));
@@ -80,6 +80,16 @@ namespace JaltaVio.OTSClient.ExamPage
             var start = Send("STARTANSWERPAPER");
             string recordId = (string)JObject.Parse((string)start["data"])["answerPaperRecordId"];
             Send("NOWPAGE", "exam");
+            // 摄像头：设备列表、选中播放、放到页面给的位置、拍照、拍照比对、录几秒像（视频上传到服务器）
+            Send("GETVIDEOLIST");
+            Send("SELECTVIDEO", new { selectIndex = 0 });
+            Send("GETCAMERARECTANGLE", "", new { Left = 40, Top = 120, Width = 320, Height = 240 });
+            Send("TAKEPHOTO");
+            Send("TAKEPHOTOFACECOMPARE", new { arrangementId = "A1003", answerPaperId = recordId, type = 1 });
+            Send("STARTREC");
+            Thread.Sleep(3000);
+            Send("STOPREC", new { type = 1 });
+            Thread.Sleep(10000);
             var answers = Json.ToJson(new { questionAnswerList = new object[] { new { questionId = "Q111", content = "Q111B" }, new { questionId = "Q121", content = "[\"Q121A\",\"Q121C\"]" } } });
             Send("TEMPSAVEANSWERPAPER", new { answerPaperRecordId = recordId, arrangementId = "A1003", paperAnswerResult = answers });
             Send("SUBMITANSWERPAPER", new { answerPaperRecordId = recordId, arrangementId = "A1003", paperAnswerResult = answers });
