@@ -13,10 +13,12 @@ run_class() {
   rm -f test.log test.rc test.pid
   (set +e; xvfb-run -a sh -c 'echo $$ > test.pid; exec mono "$0" JaltaVio.OTSClient.Tests.dll -noshadow -class "$1"' "$runner" "JaltaVio.OTSClient.Tests.$cls" > test.log 2>&1; echo $? > test.rc) &
   # Mono 卸载测试域时偶尔卡在程序仍未完成的网络请求上：测试跑完 60 秒后仍未退出，就结束它，按输出判定结果
-  finished=""
+  # 测试中途卡住（Mono 偶尔等不到本机套接字写完的回调）的，5 分钟后结束它，算失败，再运行一次
+  finished=""; started=$SECONDS
   while [ ! -f test.rc ]; do
     if [ -z "$finished" ] && grep -qs '^  Finished:' test.log; then finished=$SECONDS; fi
     if [ -n "$finished" ] && (( SECONDS - finished > 60 )); then kill "$(cat test.pid)"; fi
+    if [ -z "$finished" ] && (( SECONDS - started > 300 )); then kill "$(cat test.pid)"; fi
     sleep 1
   done
   cat test.log
