@@ -248,8 +248,19 @@ namespace JaltaVio.OTSClient.Tests
                 ExamWindow(version, true);
                 Send("STARTREC", "");
                 DoEvents(2000);
-                Send("STOPREC", Json.ToJson(new ParamsFaceCorpuscle { type = 1 }), "rec");
-                Assert.True(Until(() => CallBacks("rec").Any(), 60000), version);
+                // 录像完成后程序在界面线程上同步上传（PUT）；Mono 的 HttpWebRequest 写请求时有的续作排回界面线程的同步上下文，
+                // 而界面线程正等着写完，偶尔就此卡住（Windows 上不会）。这一段测试线程用基础的同步上下文，上传在线程池上进行
+                var ui = SynchronizationContext.Current;
+                SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
+                try
+                {
+                    Send("STOPREC", Json.ToJson(new ParamsFaceCorpuscle { type = 1 }), "rec");
+                    Assert.True(Until(() => CallBacks("rec").Any(), 60000), version);
+                }
+                finally
+                {
+                    SynchronizationContext.SetSynchronizationContext(ui);
+                }
                 // 视频 PUT 到服务器给的地址，页面拿到 sourceId
                 var rec = Json.ToObject<ParamsFaceCorpuscle>(Json.ToObject<OTSResultData<string>>(CallBacks("rec").Single()).data);
                 Assert.False(string.IsNullOrEmpty(rec.sourceId), version);
