@@ -11,7 +11,6 @@ using JaltaVio.OTSClient.Model.App.AppModel;
 using JaltaVio.OTSClient.OTSControls;
 using JaltaVio.OTSClient.OTSControls.BrowserCode;
 using JaltaVio.OTSClient.OTSControls.CameraPlayerCode;
-using JaltaVio.OTSClient.Utils;
 using JaltaVio.OTSClient.Utils.Json;
 using System;
 using System.Collections.Generic;
