@@ -94,6 +94,33 @@ namespace JaltaVio.OTSClient.Tests
         }
 
         /// <summary>
+        /// 非法进程：用 cmd.exe 的 tasklist 列出进程，按配置的强杀清单找到就列为不通过，并用 taskkill 结束它
+        /// </summary>
+        [Fact]
+        public void ProcessItem_ListsAndEndsAProcessOnTheKillList()
+        {
+            var name = "OtsIllegal" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var exe = Path.Combine(Path.GetTempPath(), name);
+            File.Copy("/bin/sleep", exe);
+            var illegal = Process.Start(new ProcessStartInfo(exe, "60") { UseShellExecute = false });
+            try
+            {
+                CheckList.killProcessList = new List<ProcessItem> { new ProcessItem { ProcessKey = name.ToLower(), ProcessKeyName = "测试软件", ProcessType = 0 } };
+                CheckList.virtualCameraList = new List<ProcessItem>();
+                Item("checkProcess");
+                new RunTimeProcess().FindProcessNameAndEndProcess(true);
+                Assert.Equal(EnumCheckState.有异常, Item("checkProcess").CheckState);
+                Assert.Equal("测试软件", Item("checkProcess").checkDetialList.Single().processKeyName);
+                Assert.True(illegal.WaitForExit(10000));
+            }
+            finally
+            {
+                if (!illegal.HasExited) illegal.Kill();
+                File.Delete(exe);
+            }
+        }
+
+        /// <summary>
         /// 窗体的 Post 就地执行（不去处理消息队列里别的测试留下的消息）
         /// </summary>
         class InlineContext : SynchronizationContext

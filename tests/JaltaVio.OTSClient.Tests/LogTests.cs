@@ -66,9 +66,10 @@ namespace JaltaVio.OTSClient.Tests
         }
 
         [Fact]
-        public void RestartArgument_ReadBackByMain_GivesTheSameClientStartParm()
+        public void RestartArgument_ReadBackByMain_GivesTheSameClientStartParm_AndEndsTheOldProcess()
         {
-            var parm = new ClientStartParmModel { pid = 4321, tenant = "demo", arrangementId = "A1001", accountType = "stu", st = Guid.NewGuid().ToString("N"), airborne = "JSESSIONID=abc; route=r 1" };
+            var old = Process.Start(new ProcessStartInfo("sleep", "60") { UseShellExecute = false }); // 重新启动前的程序
+            var parm = new ClientStartParmModel { pid = old.Id, tenant = "demo", arrangementId = "A1001", accountType = "stu", st = Guid.NewGuid().ToString("N"), airborne = "JSESSIONID=abc; route=r 1" };
             // restartApp 随后 Environment.Exit，测试里走它的两步：单引号写的 JSON 作参数，经 AppHelper.StartProcess 再启动程序
             var exe = typeof(frm_FirstMain).Assembly.Location;
             Assert.True(AppHelper.StartProcess(exe, new[] { parm.ToJson().Replace("\"", "'") }, false));
@@ -96,6 +97,7 @@ namespace JaltaVio.OTSClient.Tests
             shown?.Invoke(new Action(() => { shown.Dispose(); Application.ExitThread(); }));
             Assert.True(main.Join(30000));
             Assert.Equal(parm.ToJson(), AppConfigData.ClientStartParm.ToJson());
+            Assert.True(old.WaitForExit(5000));
         }
     }
 }

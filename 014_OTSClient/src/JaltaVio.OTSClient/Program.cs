@@ -4,6 +4,7 @@ using JaltaVio.OTSClient.OTSForm;
 using JaltaVio.OTSClient.Utils.GlobalLog;
 using JaltaVio.OTSClient.Utils.Json;
 using System;
+using System.Diagnostics;
 using System.Windows.Forms;
 
 namespace JaltaVio.OTSClient
@@ -21,6 +22,11 @@ namespace JaltaVio.OTSClient
             if (args.Length > 0 && !string.IsNullOrEmpty(args[0]))
             {
                 AppConfigData.ClientStartParm = args[0].Replace("'", "\"").ToObject<ClientStartParmModel>();
+            }
+            //重新启动时启动参数带着原进程的 pid：原进程还在就结束它
+            if (AppConfigData.ClientStartParm.pid > 0)
+            {
+                try { Process.GetProcessById(AppConfigData.ClientStartParm.pid).Kill(); } catch (Exception) { } // 已经退出
             }
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
