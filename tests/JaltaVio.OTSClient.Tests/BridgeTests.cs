@@ -55,6 +55,7 @@ namespace JaltaVio.OTSClient.Tests
                 AppConfigData.otsClientServerHostList.Clear();
                 AppConfigData.tempOtsClientServerHost = host;
                 ManageServiceFaceBase.LoadServerHostList();
+                LoadData.LoadAppConfigData();
                 LoadData.LoadMangeEncryptionData();
                 LoadData.LoadOTSAPi();
                 LoadData.LoadCheckListKeys("demo");
@@ -202,7 +203,8 @@ namespace JaltaVio.OTSClient.Tests
         [Fact]
         public void SingleLoginPoll_SendsPageToLogin_WhenTheUserLogsInElsewhere()
         {
-            SessionData.Set("userPCInfoMD5", "pc-here");
+            var here = SessionData.Get<string>("userPCInfoMD5"); // 程序启动时按本机硬件信息算出
+            Assert.False(string.IsNullOrEmpty(here));
             Login("stu001", "123456");
             Assert.Equal(1, Page<string>("APPHOMERUN").status);
             Assert.True(WebBrowserPoll.timer_imLive.Enabled);
@@ -210,7 +212,7 @@ namespace JaltaVio.OTSClient.Tests
             // 另一台电脑用同一账号登录
             SessionData.Set("userPCInfoMD5", "pc-elsewhere");
             OTSGetConfigData.UploadLoginInfo(new LoginUserPCInfo { userName = "stu001" }, "/log/SaveLoginInfo", true);
-            SessionData.Set("userPCInfoMD5", "pc-here");
+            SessionData.Set("userPCInfoMD5", here);
 
             WebBrowserPoll.ImLive();
             Assert.NotNull(Script("window.OTS.OtsMessageFun", a => a[0].Contains("goLogin") && a[0].Contains("其他设备")));

@@ -115,6 +115,8 @@ namespace JaltaVio.OTSClient.Business.StartRun
             Utils.MemoryMappedFilesHelper.WriteMemoryFiles("Ots_ClientInfoData", Utils.Json.Json.ToJson(tempOtsClientAppInfoModel));
 
             AppData.AppConfigData.appDir = AppDomain.CurrentDomain.SetupInformation.ApplicationBase;
+            //本机标识（单点登录、日志与照片上传都带着它）：本机硬件信息按上传日志时的连法取 MD5
+            AppData.SessionData.Set("userPCInfoMD5", Utils.SecurityHelper.GetStrMD5(string.Join(",", RunTime.RunTimeOS.pcInfo())));
             Utils.GlobalLog.GlobalLogHelper.WriteGloablLog(writeGloablLogParam, Utils.GlobalLog.NowGlobalLogState.运行结束, "LoadAppConfigData运行结束");
         }
 

@@ -8,7 +8,7 @@ namespace JaltaVio.OTSClient.Business.LocalDB
 {
     /// <summary>
     /// 本地库配置：应用库、用户库在用户数据目录的 OTSClientData 下；页面资源库在程序目录的 OTSClientData 下，
-    /// 库文件不存在时按脚本建表，并写入随程序发布的页面文件（OTSClientData\Page）
+    /// 库文件不存在时按脚本建表，并写入随程序发布的页面文件（OTSClientData\Page 及其下各目录，路径相对 Page、以 / 分隔）
     /// </summary>
     public static class SqliteDBConfig
     {
@@ -39,8 +39,8 @@ namespace JaltaVio.OTSClient.Business.LocalDB
             DBFileName = "AppResource.otsdb",
             DBFileFullPath = Path.Combine(appDataDir, "AppResource.otsdb"),
             DBScript = "CREATE TABLE IF NOT EXISTS tab_r_pageResourceData(filePath varchar(500), fileBody TEXT);"
-                + string.Concat((Directory.Exists(pageDir) ? Directory.GetFiles(pageDir) : new string[0]).Select(f =>
-                    "INSERT INTO tab_r_pageResourceData(filePath, fileBody) VALUES('/{0}', '{1}');".StrFormat(Path.GetFileName(f), f.FileToBase64())))
+                + string.Concat((Directory.Exists(pageDir) ? Directory.GetFiles(pageDir, "*", SearchOption.AllDirectories) : new string[0]).Select(f =>
+                    "INSERT INTO tab_r_pageResourceData(filePath, fileBody) VALUES('/{0}', '{1}');".StrFormat(f.Substring(pageDir.Length + 1).Replace('\\', '/'), f.FileToBase64())))
         };
     }
 }
