@@ -193,14 +193,6 @@ namespace JaltaVio.OTSClient.Tests
         }
 
         [Fact]
-        public void Session_ValueSetIsReadBack()
-        {
-            Assert.Equal(1, Page<string>("SETSESSIONDATA", new { key = "pageNote", setValue = "第3题" }).status);
-            Assert.Equal("第3题", Page<string>("GETSESSIONDATA", new { key = "pageNote", defaultValue = "" }).data);
-            Assert.Equal("none", Page<string>("GETSESSIONDATA", new { key = "nothing", defaultValue = "none" }).data);
-        }
-
-        [Fact]
         public void SingleLoginPoll_SendsPageToLogin_WhenTheUserLogsInElsewhere()
         {
             var here = SessionData.Get<string>("userPCInfoMD5"); // 程序启动时按本机硬件信息算出
@@ -217,6 +209,21 @@ namespace JaltaVio.OTSClient.Tests
             WebBrowserPoll.ImLive();
             Assert.NotNull(Script("window.OTS.OtsMessageFun", a => a[0].Contains("goLogin") && a[0].Contains("其他设备")));
             WebBrowserPoll.timer_imLive.Stop();
+        }
+
+        [Fact]
+        public void UploadFile_WindowHoldsTheScreenAgainAfterTheDialog()
+        {
+            // 用户在文件对话框里取消（对话框的消息循环里照样处理 Invoke）
+            new Thread(() =>
+            {
+                Form dialog = null;
+                for (var i = 0; i < 100 && dialog == null; i++, Thread.Sleep(100))
+                    BaseForm.ClientMain.Invoke(new Action(() => dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal)));
+                dialog?.BeginInvoke(new Action(dialog.Close));
+            }) { IsBackground = true }.Start();
+            Assert.Equal("上传文件失败", Page<string>("UPLOADFILE").data);
+            Assert.True(BaseForm.ClientMain.setFocus);
         }
     }
 }

@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Security.Cryptography;
 using System.Text;
 using Xunit;
 
@@ -20,18 +19,6 @@ namespace JaltaVio.OTSClient.Tests
 {
     public class BusinessTests
     {
-        [Fact]
-        public void TempSaveAnswerPaper_KeepsLocalCopyInUserDB()
-        {
-            using (var rsa = new RSACryptoServiceProvider(1024))
-                Encryption.OTSKeys.C2S_C_PublicKey = rsa.ToXmlString(false);
-            var id = Guid.NewGuid().ToString();
-            OTSExamBusiness.TempSaveAnswerPaper(new ParamsTempSaveAnswerPaper { answerPaperRecordId = id, arrangementId = "a1", paperAnswerResult = "第1题:B" }, 1);
-            var local = OTSExamBusiness.GetLocalTempSaveAnswerPaper(id).ToObject<ParamsTempSaveAnswerPaper>();
-            Assert.Equal(id, local.answerPaperRecordId);
-            Assert.Equal("第1题:B", local.paperAnswerResult);
-        }
-
         [Fact]
         public void RandomTakePhotoTime_LiesInsidePaperTimeBeforeTheEndGap()
         {

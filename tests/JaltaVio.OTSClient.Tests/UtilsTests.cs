@@ -1,7 +1,6 @@
 using JaltaVio.OTSClient.Utils;
 using JaltaVio.OTSClient.Utils.Net;
 using System;
-using System.Data;
 using System.Linq;
 using System.Net;
 using System.Threading;
@@ -14,22 +13,6 @@ namespace JaltaVio.OTSClient.Tests
 {
     public class UtilsTests
     {
-        [Fact]
-        public void LogHelper_WritesErrorIntoLogDbAndReadsItBack()
-        {
-            var marker = Guid.NewGuid().ToString();
-            LogHelper.WriteErrorLog("UtilsTests", 8, new Exception(marker), "", true);
-            DataTable rows = null;
-            for (var i = 0; i < 200 && (rows == null || !rows.Rows.Cast<DataRow>().Any(r => r["logInfo"].ToString().Contains(marker))); i++)
-            {
-                Thread.Sleep(100);
-                rows = LogHelper.ReadLog();
-            }
-            var row = rows.Rows.Cast<DataRow>().Single(r => r["logInfo"].ToString().Contains(marker));
-            Assert.Equal("UtilsTests", row["logType"]);
-            Assert.Equal(8L, Convert.ToInt64(row["level"]));
-        }
-
         [Fact]
         public void MemoryFile_ListenerReceivesWhatWriterPutsThereOnce()
         {

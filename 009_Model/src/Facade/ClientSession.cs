@@ -33,7 +33,7 @@ namespace JaltaVio.OIM.SDK.Client.Facade
                 var registaparam = new Model.ParamModel.RequestParam();
                 registaparam.tenant = OimClientConfig.Tenant;
                 var reg = Utils.NetHelper.PostData<Model.ReturnModel.SessionData>(Utils.Extend.Ext.StrFormat("{0}/ClientSession/RegisterSession", OimClientConfig.ServerHost), Json.ToJson(registaparam), true, out hh);
-                reg?.getReDataObject();
+                reg.getReDataObject();
                 if (reg != null && reg.state == 1)
                 {
                     var sessionData = reg.reDataObject;
