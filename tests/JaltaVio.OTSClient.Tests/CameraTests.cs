@@ -12,6 +12,7 @@ using JaltaVio.OTSClient.OTSControls;
 using JaltaVio.OTSClient.OTSControls.BrowserCode;
 using JaltaVio.OTSClient.OTSControls.CameraPlayerCode;
 using JaltaVio.OTSClient.Utils.Json;
+using JaltaVio.OTSClient.Utils.Net;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -20,7 +21,6 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -45,10 +45,7 @@ namespace JaltaVio.OTSClient.Tests
 
             public StandInServer()
             {
-                var listener = new TcpListener(IPAddress.Loopback, 0);
-                listener.Start();
-                var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-                listener.Stop();
+                var port = FreePort.FindNextAvailableTCPPort(18700);
                 Host = "http://127.0.0.1:" + port;
                 var exe = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/OTSServer/bin/Debug/net48/JaltaVio.OTSClient.StandInServer.exe"));
                 // xunit 建的应用程序域的 ApplicationBase 末尾没有 /，程序按 exe 目录（以 / 结尾）拼路径（temp/、ffmpeg.exe）
