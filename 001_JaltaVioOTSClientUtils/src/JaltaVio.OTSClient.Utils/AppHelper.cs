@@ -260,7 +260,7 @@ namespace JaltaVio.OTSClient.Utils
                 ProcessStartInfo processStartInfo = new ProcessStartInfo();
                 if (monitorSys == "Windows XP ")
                 {
-                    processStartInfo.UseShellExecute = true;
+                    processStartInfo.UseShellExecute = false;
                 }
                 else
                 {
