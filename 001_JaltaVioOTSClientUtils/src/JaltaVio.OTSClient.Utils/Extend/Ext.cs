@@ -165,7 +165,7 @@ namespace JaltaVio.OTSClient.Utils.Extend
             {
                 IFormatter formatter = new BinaryFormatter();
                 formatter.Serialize(ms, obj);
-                return ms.GetBuffer();
+                return ms.ToArray();
             }
         }
         /// <summary>
@@ -269,7 +269,7 @@ namespace JaltaVio.OTSClient.Utils.Extend
                 output = strInput[0].ToInt();
                 if (strInput.Length == 2)
                 {
-                    output = output + (strInput[1].PadRight(2, '0').Substring(0, 2).ToInt() < 50 ? 0 : 1);
+                    output = output + (strInput[1].PadRight(2, '0').Substring(0, 2).ToInt() < 50 ? 0 : (strInput[0].Trim().StartsWith("-") ? -1 : 1));
                 }
             }
             return output;
@@ -284,7 +284,7 @@ namespace JaltaVio.OTSClient.Utils.Extend
             output = strInput[0].ToInt();
             if (strInput.Length == 2)
             {
-                output = output + (strInput[1].PadRight(2, '0').Substring(0, 2).ToInt() < 50 ? 0 : 1);
+                output = output + (strInput[1].PadRight(2, '0').Substring(0, 2).ToInt() < 50 ? 0 : (strInput[0].Trim().StartsWith("-") ? -1 : 1));
             }
             return output;
         }
