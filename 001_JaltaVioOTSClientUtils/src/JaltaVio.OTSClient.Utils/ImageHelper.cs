@@ -182,6 +182,7 @@ namespace JaltaVio.OTSClient.Utils
 
             MemoryStream ms = new MemoryStream();
             outBmp.Save(ms, jpegICIinfo, encoderParams);
+            ms.Position = 0;
             System.Drawing.Image image = System.Drawing.Image.FromStream(ms);
             outBmp.Dispose();
 
@@ -230,7 +231,11 @@ namespace JaltaVio.OTSClient.Utils
             {
                 var ms = new MemoryStream(Convert.FromBase64String(strbase64));
 
-                var bmp = new Bitmap(ms);
+                Bitmap bmp;
+                using (var src = new Bitmap(ms))
+                {
+                    bmp = new Bitmap(src);
+                }
 
                 ms.Close();
 
