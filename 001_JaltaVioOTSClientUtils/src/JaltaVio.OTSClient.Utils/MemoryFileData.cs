@@ -157,9 +157,9 @@ namespace JaltaVio.OTSClient.Utils
             ListenerState = enumMemoryFileListenerState.starting;
             ListenerThread = new Thread(() =>
             {
+                ListenerState = enumMemoryFileListenerState.runing;
                 while (true)
                 {
-                    ListenerState = enumMemoryFileListenerState.runing;
 
                     MemoryFileEventWait.WaitOne();
 
@@ -189,6 +189,10 @@ namespace JaltaVio.OTSClient.Utils
         public void Dispose()
         {
             isListener = false;
+            if (ListenerThread != null)
+            {
+                ListenerThread.Join();
+            }
             MemoryFileEventWait.Dispose();
             ViewAccessor.Dispose();
             SystemMemoryFile.Dispose();
