@@ -104,8 +104,7 @@ namespace JaltaVio.OTSClient.Utils
             }
             try
             {
-                md.WriteMemoryFiles(fileData);
-                re = true;
+                re = md.WriteMemoryFiles(fileData);
             }
             catch (Exception ex)
             {
