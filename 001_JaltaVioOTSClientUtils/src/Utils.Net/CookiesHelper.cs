@@ -41,7 +41,7 @@ namespace JaltaVio.OTSClient.Utils.Net
         /// </summary>
         public static CookieContainer GetCookies()
         {
-            if (Cookies == null || Cookies == new CookieContainer())
+            if (Cookies == null || Cookies.Count == 0)
             {
                 LoadLoaclCookies();
             }
