@@ -19,7 +19,7 @@ namespace JaltaVio.OTSClient.Utils.Net
         {
             int port = startPort;
             var portIsAvailable = true;
-            var mutex = new Mutex(false, "Global/" + Guid.NewGuid().ToString());
+            var mutex = new Mutex(false, "Global/JaltaVio.OTSClient.FreePort.TCP");
             mutex.WaitOne();
             try
             {
@@ -72,7 +72,7 @@ namespace JaltaVio.OTSClient.Utils.Net
         {
             int port = startPort;
             var portIsAvailable = true;
-            var mutex = new Mutex(false, "Global/" + Guid.NewGuid().ToString());
+            var mutex = new Mutex(false, "Global/JaltaVio.OTSClient.FreePort.UDP");
             mutex.WaitOne();
             try
             {
