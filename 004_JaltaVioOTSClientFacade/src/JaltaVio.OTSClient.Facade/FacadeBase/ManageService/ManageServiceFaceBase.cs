@@ -77,14 +77,17 @@ namespace JaltaVio.OTSClient.Facade
 			if (!AppConfigData.tempOtsClientServerHost.IsNullOrEmpty())
 			{
 				var _serverHost = ServerHostList.FirstOrDefault(p => p.serverHost.ToLower() == AppConfigData.tempOtsClientServerHost.ToLower().Trim().Replace(" ", ""));
-				foreach (var item in ServerHostList)
+				if (_serverHost != null)
 				{
-					item.isDefault = false;
-					item.isUse = false;
+					foreach (var item in ServerHostList)
+					{
+						item.isDefault = false;
+						item.isUse = false;
+					}
+					_serverHost.isDefault = true;
+					_serverHost.isUse = true;
+					AppConfigData.otsClientServerHost = _serverHost.serverHost;
 				}
-				_serverHost.isDefault = true;
-				_serverHost.isUse = true;
-				AppConfigData.otsClientServerHost = _serverHost.serverHost;
 			}
 
 			//浏览器再次加载设置默认服务器地址
@@ -105,9 +108,13 @@ namespace JaltaVio.OTSClient.Facade
 			if (isUseServerHost == null)
 			{
 				var list = ServerHostList.Where(p => p.isLocal == true).ToList();
-				var randomNum = new Random().Next(0, list.Count());
-				r = list[randomNum].serverHost;
-				SetServerHostIsUse(r);
+				if (!list.Any()) list = ServerHostList.ToList();
+				if (list.Any())
+				{
+					var randomNum = new Random().Next(0, list.Count());
+					r = list[randomNum].serverHost;
+					SetServerHostIsUse(r);
+				}
 			}
 			else
 			{
