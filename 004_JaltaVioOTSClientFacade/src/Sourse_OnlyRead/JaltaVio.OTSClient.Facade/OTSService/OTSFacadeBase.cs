@@ -177,7 +177,10 @@ namespace JaltaVio.OTSClient.Facade.OTSService
                         var reCipher = result.ToObject<OTSResultData<OTSResultBaseResultData>>();
                         re.error = reCipher.error;
                         re.status = reCipher.status;
-                        re.data = FacadeSecurity.OTS2C(reCipher.data.result).ToObject<R>();
+                        if (reCipher.status == 1)
+                        {
+                            re.data = FacadeSecurity.OTS2C(reCipher.data.result).ToObject<R>();
+                        }
                         GlobalLogHelper.WriteGloablLog(gwlParamModel, NowGlobalLogState.Log, "netIsOk=true,isCipher=true", null, new GlobalLogParamModel("reCipher", reCipher));
                     }
                     else
