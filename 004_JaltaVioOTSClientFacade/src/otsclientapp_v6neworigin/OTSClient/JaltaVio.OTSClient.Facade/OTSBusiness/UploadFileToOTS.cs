@@ -136,7 +136,7 @@ namespace JaltaVio.OTSClient.Facade.OTSBusiness
                     #region 构造请求Body
                     paramObj.Body = fileBase64;
                     string url = OpenToOTS(AppHelper.GetAppSettingsValue("UploadFileToOTSHost"), "cate");
-                    string reqBody = requestBody.StrFormat(paramObj.Body);
+                    string reqBody = requestBody.StrFormat(WebUtility.UrlEncode(paramObj.Body));
 
                     string res = wc.UploadString(url, "POST", reqBody);
 
