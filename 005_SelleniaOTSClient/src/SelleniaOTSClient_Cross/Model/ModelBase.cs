@@ -1,4 +1,5 @@
 using System;
+using Newtonsoft.Json.Linq;
 
 namespace JaltaVio.OTSClient.Model
 {
@@ -11,7 +12,20 @@ namespace JaltaVio.OTSClient.Model
 
         public static string BuildJsonString(object jsonObject)
         {
-            return Newtonsoft.Json.JsonConvert.SerializeObject(jsonObject).Replace( "null","\'\'");
+            JToken token = jsonObject == null ? JValue.CreateNull() : JToken.FromObject(jsonObject);
+            ReplaceNulls(token);
+            return token.ToString(Newtonsoft.Json.Formatting.None);
+        }
+
+        private static void ReplaceNulls(JToken token)
+        {
+            if (token.Type == JTokenType.Null)
+            {
+                ((JValue)token).Value = "";
+                return;
+            }
+            foreach (JToken child in token.Children())
+                ReplaceNulls(child);
         }
     }
 }
