@@ -85,6 +85,7 @@ namespace JaltaVio.OTSClient.Assist.Business.FDBusiness
                                 MemoryMappedFilesHelper.WriteMemoryFiles("OTS_FaceDetectData", Json.ToJson(detectData));
                             }
                         }
+                        frameBitmap?.Dispose();
                     }
 
                     //读取是否有修改配置文件,只获取有效配置
@@ -194,6 +195,7 @@ namespace JaltaVio.OTSClient.Assist.Business.FDBusiness
                                 MemoryMappedFilesHelper.WriteMemoryFiles("OTS_FaceDetectData", Json.ToJson(detectData));
                             }
                         }
+                        frameBitmap?.Dispose();
                     }
 
                     //读取是否有修改配置文件,只获取有效配置
@@ -307,6 +309,7 @@ namespace JaltaVio.OTSClient.Assist.Business.FDBusiness
                                     MemoryMappedFilesHelper.WriteMemoryFiles("OTS_FaceExtractData", Json.ToJson(extractData));
                                 }
                             }
+                            frameBitmap?.Dispose();
                         }
                     }
                     catch (Exception ex)
