@@ -9,7 +9,7 @@ namespace JaltaVio.OTSClient.Assist.Business.IMBusiness.TXIM.SDK
         /// <returns></returns>
         public static long GetNowTimeStamp()
         {
-            long ticks = DateTime.Now.Ticks;
+            long ticks = DateTime.UtcNow.Ticks;
             DateTime date = new DateTime(1970, 1, 1, 0, 0, 0, 0);
             return (ticks - date.Ticks) / 10000000;
         }
