@@ -93,7 +93,7 @@ namespace JaltaVio.OTSClient.AppData
             }
             else if (t == typeof(double) || t == typeof(float))
             {
-                result = Convert.ToDouble(obj);
+                result = t == typeof(float) ? (object)Convert.ToSingle(obj) : Convert.ToDouble(obj);
             }
             else if (t == typeof(string))
             {
