@@ -48,6 +48,7 @@ namespace JaltaVio.OIM.SDK.Client.Facade
         public static Model.ReturnModel.ResultData<List<Model.ReturnModel.OutMessageData>> HistoryMessages()
         {
             var r = ClinetRequestBase.Request<string, List<Model.ReturnModel.OutMessageData>>("ClientMessage/HistoryMessages", "", "回执失败");
+            if (r == null || r.reDataObject == null) return r;
             r.reDataObject.RemoveAll(p => Data.OimMessageData.messageList.Select(m => m.messageId).Contains(p.messageId));
             Data.OimMessageData.messageList.AddRange(r.reDataObject);
             return r;
@@ -113,7 +114,7 @@ namespace JaltaVio.OIM.SDK.Client.Facade
                 Data.OimMessageData.messageList.AddRange(r.reDataObject);
                 if (r.reDataObject.Any())
                 {
-                    HaveNewMessage.Invoke(r.reDataObject);
+                    HaveNewMessage?.Invoke(r.reDataObject);
                 }
             }
         }
@@ -147,7 +148,7 @@ namespace JaltaVio.OIM.SDK.Client.Facade
         public static void HaveNewTimMsg(List<OutMessageData> remessagelist)
         {
             Data.OimMessageData.messageList.AddRange(remessagelist);
-            HaveNewMessage.Invoke(remessagelist);
+            HaveNewMessage?.Invoke(remessagelist);
         }
     }
 }
