@@ -13,6 +13,8 @@ namespace JaltaVio.OTSClient.CheckTask
 
         // 检测服务是否在执行
         private bool IsRunCheck;
+        // 防作弊服务是否在执行
+        private bool IsRunAntiCheat;
         private readonly TaskFactory taskFactory = new TaskFactory();
 
         private readonly RunTimeCheck rtc = new RunTimeCheck();
@@ -69,7 +71,7 @@ namespace JaltaVio.OTSClient.CheckTask
             }
             catch (Exception ex)
             {
-                IsRunCheck = false;
+                IsRunAntiCheat = false;
                 LogHelper.WriteErrorLog("AsyRunning()", 5, ex);
                 RunningCheckTask();
             }
@@ -82,7 +84,7 @@ namespace JaltaVio.OTSClient.CheckTask
         {
             clockSpeed = SystemHelper.ClockSpeed;
 
-            if (!IsRunCheck)
+            if (!IsRunAntiCheat)
             {
                 if (importThread == null)
                 {
@@ -104,7 +106,7 @@ namespace JaltaVio.OTSClient.CheckTask
 
                 taskFactory.StartNew(RunningCheckOSTask);
 
-                IsRunCheck = true;
+                IsRunAntiCheat = true;
             }
         }
 
