@@ -407,7 +407,7 @@ namespace JaltaVio.OTSClient.Update.AutoUpdateHelper
             //如果OK 就进入下面的流程
             if (dialog.ShowDialog() == DialogResult.OK)
             {
-                if (DialogResult.Cancel == dialog.ShowDialog())
+                if (DialogResult.Cancel == dialog.DialogResult)
                 {
                     return;
                 }
