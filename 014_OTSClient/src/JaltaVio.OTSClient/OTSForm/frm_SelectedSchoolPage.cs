@@ -62,7 +62,10 @@ namespace JaltaVio.OTSClient.OTSForm
                             Image bgimage = null;
                             using (System.IO.Stream stream = webResponse.GetResponseStream())
                             {
-                                bgimage = Image.FromStream(stream);
+                                using (Image tmpImage = Image.FromStream(stream))
+                                {
+                                    bgimage = new Bitmap(tmpImage);
+                                }
                             }
                             if (bgimage != null)
                             {
