@@ -162,7 +162,7 @@ namespace JaltaVio.OTSClient
                 var curSc = Screen.FromPoint(startPoint);
                 foreach (var item in Screen.AllScreens)
                 {
-                    if (item.Bounds.X != curSc.Bounds.X)
+                    if (item.Bounds != curSc.Bounds)
                     {
                         PrimaryScreenBlack(item);
                     }
