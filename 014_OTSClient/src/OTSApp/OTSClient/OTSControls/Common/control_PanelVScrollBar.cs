@@ -384,12 +384,15 @@ namespace JaltaVio.OTSClient.OTSControls.Common
                                 if (Cursor.Position.Y >= TempCursor + StepHeight)
                                 {
                                     TempCursor += (int)StepHeight;
+                                    this.BeginInvoke((MethodInvoker)delegate
+                                    {
                                     if (SlideBar.Location.Y + (int)StepHeight <= this.Height - downArrow.Height - SlideBar.Height)
                                     {
                                         SlideBar.Location = new Point(SlideBar.Location.X, SlideBar.Location.Y + (int)StepHeight);
                                         double rate = (double)this.GetControlScrollLocationMax() / (double)(this.Height - downArrow.Height - upArrow.Height - SlideBar.Height);
                                         this.SetControlScrollLocation(this.ScrollInfo, (int)((SlideBar.Location.Y - upArrow.Height) * rate) + 1);
                                     }
+                                    });
                                 }
                             }
                             else
@@ -397,12 +400,15 @@ namespace JaltaVio.OTSClient.OTSControls.Common
                                 if (Cursor.Position.Y <= TempCursor - StepHeight)
                                 {
                                     TempCursor -= (int)StepHeight;
+                                    this.BeginInvoke((MethodInvoker)delegate
+                                    {
                                     if (SlideBar.Location.Y - (int)StepHeight >= upArrow.Height)
                                     {
                                         SlideBar.Location = new Point(SlideBar.Location.X, SlideBar.Location.Y - (int)StepHeight);
                                         double rate = (double)this.GetControlScrollLocationMax() / (double)(this.Height - downArrow.Height - upArrow.Height - SlideBar.Height);
                                         this.SetControlScrollLocation(this.ScrollInfo, (int)((SlideBar.Location.Y - upArrow.Height) * rate));
                                     }
+                                    });
                                 }
                             }
                         }
@@ -471,12 +477,15 @@ namespace JaltaVio.OTSClient.OTSControls.Common
                     {
                         while (upArrowFlog)
                         {
+                            this.BeginInvoke((MethodInvoker)delegate
+                            {
                             if (SlideBar.Location.Y - (int)StepHeight >= upArrow.Height)
                             {
                                 SlideBar.Location = new Point(SlideBar.Location.X, SlideBar.Location.Y - (int)StepHeight);
                                 double rate = (double)this.GetControlScrollLocationMax() / (double)(this.Height - downArrow.Height - upArrow.Height - SlideBar.Height);
                                 this.SetControlScrollLocation(this.ScrollInfo, (int)((SlideBar.Location.Y - upArrow.Height) * rate));
                             }
+                            });
                             Thread.Sleep(50);
                         }
                     }
@@ -505,12 +514,15 @@ namespace JaltaVio.OTSClient.OTSControls.Common
                     {
                         while (downArrowFlog)
                         {
+                            this.BeginInvoke((MethodInvoker)delegate
+                            {
                             if (SlideBar.Location.Y + (int)StepHeight <= this.Height - downArrow.Height - SlideBar.Height)
                             {
                                 SlideBar.Location = new Point(SlideBar.Location.X, SlideBar.Location.Y + (int)StepHeight);
                                 double rate = (double)this.GetControlScrollLocationMax() / (double)(this.Height - downArrow.Height - upArrow.Height - SlideBar.Height);
                                 this.SetControlScrollLocation(this.ScrollInfo, (int)((SlideBar.Location.Y - upArrow.Height) * rate));
                             }
+                            });
                             Thread.Sleep(50);
                         }
                     }
