@@ -166,6 +166,8 @@ namespace JaltaVio.OTSClient.OTSControls
 
         private string tempVideo = "";
 
+        private Task recTask;
+
         public void StartRec(int fps = 25)
         {
             var recWidth = this.Width;
@@ -190,11 +192,14 @@ namespace JaltaVio.OTSClient.OTSControls
 
         private void RealRec()
         {
-            Task.Run(() =>
+            recTask = Task.Run(() =>
             {
                 while (RecIsRunning)
                 {
-                    RecVideo.WriteVideoFrame(this.cameraControl1.SnapshotSourceImage());
+                    using (var frame = this.cameraControl1.SnapshotSourceImage())
+                    {
+                        RecVideo.WriteVideoFrame(frame);
+                    }
                     Thread.Sleep(40);
                 }
             });
@@ -205,6 +210,7 @@ namespace JaltaVio.OTSClient.OTSControls
             try
             {
                 RecIsRunning = false;
+                recTask?.Wait();
             }
             catch (Exception ex)
             {
@@ -217,8 +223,10 @@ namespace JaltaVio.OTSClient.OTSControls
         {
 
             var bmp = GetCurrentVideoFrame();
+            if (bmp == null)
+                return;
             TakePhotoBase64 = ImageHelper.ImgToBase64String(bmp);
-            FinishTackPhoto(this, TakePhotoBase64);
+            FinishTackPhoto?.Invoke(this, TakePhotoBase64);
             Graphics g = Graphics.FromImage(bmp);
             Pen pen = new Pen(Color.FromArgb(0, 216, 255), 5);
             g.DrawRectangle(pen, new Rectangle(0, 0, bmp.Width, bmp.Height));
