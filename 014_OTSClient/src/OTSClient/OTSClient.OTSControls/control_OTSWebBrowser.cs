@@ -55,11 +55,9 @@ namespace JaltaVio.OTSClient.OTSControls {
                 settings.LogSeverity = LogSeverity.Disable;
                 settings.Locale = "zh-CN";
                 settings.CefCommandLineArgs.Add("enable-media-stream", "1"); //https://bitbucket.org/chromiumembedded/cef/wiki/GeneralUsage.md#markdown-header-commandline-switches
-                settings.CefCommandLineArgs.Add("--ignore-certificate-errors", "1");
                 settings.CefCommandLineArgs.Add("--allow-insecure-localhost", "1");
                 settings.CefCommandLineArgs.Add("--ignore-urlfetcher-cert-requests", "1");
                 settings.CefCommandLineArgs.Add("--start-fullscreen", "1");
-                settings.CefCommandLineArgs.Add("--disable-web-security", "1");
                 settings.CefCommandLineArgs.Add("--enable-virtual-keyboard", "0");
                 settings.CefCommandLineArgs.Add("--ash-debug-shortcuts", "0");
                 settings.CefCommandLineArgs.Add("--ash-dev-shortcuts", "1");
@@ -67,7 +65,7 @@ namespace JaltaVio.OTSClient.OTSControls {
                 settings.CefCommandLineArgs.Add("--disable-back-forward-cache", "1");
                 settings.CefCommandLineArgs.Add("--history-entry-requires-user-gesture", "1");
                 settings.CefCommandLineArgs.Add("--disable-pushstate-throttle", "1");
-                settings.IgnoreCertificateErrors = true;
+                settings.IgnoreCertificateErrors = false;
                 
                 GlobalLogHelper.WriteGloablLog(gLogParam, NowGlobalLogState.开始, $"initWebBrowser:Initialize开始");
                 Cef.Initialize(settings);
