@@ -149,7 +149,7 @@ namespace JaltaVio.OTSClient.OTSControls
                 }
                 else
                 {///中文
-                    tempStr = StringHelper.GetFirstSpellCode(c.ToString());
+                    tempStr += StringHelper.GetFirstSpellCode(c.ToString());
                 }
             }
             return tempStr.ToUpper();
