@@ -407,7 +407,7 @@ namespace JaltaVio.OTSClient.Business.OTSApi
                     {
                         if (re.status == 1)
                         {
-                            if (re.data.goWhere == "startLiveTest" || re.data.goWhere == "startExam" || re.data.goWhere == "startTakePhoto" || re.data.goWhere == "startPhotoExam" || re.data.goWhere == "endLiveTest" || re.data.goWhere == "endTakePhoto")
+                            if (re.data.goWhere == "startLiveTest" || re.data.goWhere == "startExam" || re.data.goWhere == "startTakePhoto" || re.data.goWhere == "startPhotoExam" || re.data.goWhere == "endLiveTest" || re.data.goWhere == "endTakePhoto" || re.data.goWhere == "startLiveExam" || re.data.goWhere == "startExamDa" || re.data.goWhere == "startPhotoExamDa")
                             {
                                 OimBusiness.BindFilter(OimFilterType.APM, answerPaperRecordId);
                             }
