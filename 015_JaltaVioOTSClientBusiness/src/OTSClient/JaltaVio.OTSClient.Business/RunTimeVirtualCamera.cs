@@ -94,6 +94,7 @@ namespace JaltaVio.OTSClient.Business.RunTime
                         isusb++;
                         GlobalLogHelper.WriteGloablLog(param, NowGlobalLogState.业务层方法执行过程中, "nousb == 0", null, new GlobalLogParamModel("nousb == 0", iswhether));
                     }
+                    iswhether = 0;
                 }
                 else
                 {
@@ -200,6 +201,7 @@ namespace JaltaVio.OTSClient.Business.RunTime
                         GlobalLogHelper.WriteGloablLog(param, NowGlobalLogState.业务层方法执行过程中, "nousb == 0", null, new GlobalLogParamModel("nousb == 0", iswhether));
                         isusb++;
                     }
+                    iswhether = 0;
                 }
 
                 else
@@ -414,7 +416,6 @@ namespace JaltaVio.OTSClient.Business.RunTime
             {
                 vsp.SignalToStop();
                 vsp.WaitForStop();
-                vsp = null;
             }
             GlobalLogHelper.WriteGloablLog(param, NowGlobalLogState.业务层方法运行结果, "获取一张照片结束", null, new GlobalLogParamModel("tp", tp));
             #endregion
