@@ -150,7 +150,7 @@ namespace JaltaVio.OTSClient.Business.CameraPlayerCode
             });
             if (cameraFrame != null)
             {
-                if (Environment.Is64BitOperatingSystem)
+                if (Environment.Is64BitProcess)
                 {
                     FaceDetectx64(cameraFrame, out ReDetectFaceBackModel, thresold: 60);
                 }
