@@ -75,7 +75,14 @@ namespace JaltaVio.OTSClient.Business.RunTime
                 List<ProcessesInfo> processesInfoList = new List<ProcessesInfo>();
                 foreach (Process p in Process.GetProcessesByName(ProcessName))
                 {
-                    processesInfoList.Add(new ProcessesInfo(p.Id, p.ProcessName, p.TotalProcessorTime.TotalMilliseconds, p.WorkingSet64, p.MainModule.FileName));
+                    try
+                    {
+                        processesInfoList.Add(new ProcessesInfo(p.Id, p.ProcessName, p.TotalProcessorTime.TotalMilliseconds, p.WorkingSet64, p.MainModule.FileName));
+                    }
+                    catch (Exception ex)
+                    {
+                        LogHelper.WriteErrorLog("GetProcessesInfo()", 5, ex);
+                    }
                 }
                 ErrorMessage = "";
                 return processesInfoList;
