@@ -46,19 +46,26 @@ namespace JaltaVio.OTSClient.Service
 
         private void process(TcpClient client)
         {
-            using (client)
-            using (NetworkStream stream = client.GetStream())
+            try
             {
-                StreamReader reader = new StreamReader(stream);
-                string[] request = (reader.ReadLine() ?? "").Split(' ');
-                while (!string.IsNullOrEmpty(reader.ReadLine()))
+                using (client)
+                using (NetworkStream stream = client.GetStream())
                 {
-                    //跳过请求头
+                    StreamReader reader = new StreamReader(stream);
+                    string[] request = (reader.ReadLine() ?? "").Split(' ');
+                    while (!string.IsNullOrEmpty(reader.ReadLine()))
+                    {
+                        //跳过请求头
+                    }
+                    if (request.Length > 1)
+                    {
+                        handleGETRequest(request[1].Split('?')[0], stream);
+                    }
                 }
-                if (request.Length > 1)
-                {
-                    handleGETRequest(request[1].Split('?')[0], stream);
-                }
+            }
+            catch (IOException ex)
+            {
+                LogHelper.WriteErrorLog("HttpServer.process()", ex);
             }
         }
 
