@@ -2,6 +2,7 @@ using JaltaVio.OTSClient.AppData;
 using JaltaVio.OTSClient.Business.OTSApi;
 using JaltaVio.OTSClient.Business.StartRun;
 using JaltaVio.OTSClient.Business.TakePhoto;
+using JaltaVio.OTSClient.Model.Api.ManageService.BaseModel;
 using JaltaVio.OTSClient.Model.Api.OTSService;
 using JaltaVio.OTSClient.Model.Api.OTSService.BaseModel;
 using JaltaVio.OTSClient.Model.App.AppModel;
@@ -70,6 +71,14 @@ namespace JaltaVio.OTSClient.Tests
             Assert.Equal("passwordError", re.data.reason);
             Assert.Equal(host + "/g" + group, ApiMap.OTSApi.ApiHost);
             Assert.Contains("/g" + group + "/auth/ots", paths);
+        }
+
+        [Fact]
+        public void ManageRequest_KeepsTextContainingNull_AndSendsNullAsEmpty()
+        {
+            var body = Json.ToJson(new ManageRequestData<string> { SchoolCode = "test", ParamData = "Ab+nullCd==" }.ToString());
+            Assert.Equal("Ab+nullCd==", (string)body.ParamData);
+            Assert.Equal("", (string)body.Finger);
         }
     }
 }
