@@ -38,17 +38,25 @@ namespace JaltaVio.OTSClient.Service
 
         private static void Answer(HttpListenerContext context)
         {
-            var page = OTSHttpService.pageResourceData.FirstOrDefault(p => p.filePath == context.Request.Url.AbsolutePath);
-            if (page == null)
+            try
             {
-                context.Response.StatusCode = 404;
+                var page = OTSHttpService.pageResourceData.FirstOrDefault(p => p.filePath == context.Request.Url.AbsolutePath);
+                if (page == null)
+                {
+                    context.Response.StatusCode = 404;
+                }
+                else
+                {
+                    context.Response.ContentType = OTSHttpService.GetMime(Path.GetExtension(page.filePath));
+                    context.Response.OutputStream.Write(page.fileBodyBytes, 0, page.fileBodyBytes.Length);
+                }
+                context.Response.Close();
             }
-            else
+            catch (Exception ex) when (ex is HttpListenerException || ex is IOException)
             {
-                context.Response.ContentType = OTSHttpService.GetMime(Path.GetExtension(page.filePath));
-                context.Response.OutputStream.Write(page.fileBodyBytes, 0, page.fileBodyBytes.Length);
+                //页面在回复写完前断开了连接
+                LogHelper.WriteErrorLog("NetHttpServer.Answer()", ex);
             }
-            context.Response.Close();
         }
     }
 }
