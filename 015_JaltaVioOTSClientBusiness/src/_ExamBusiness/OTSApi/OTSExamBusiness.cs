@@ -1,6 +1,0 @@
-namespace JaltaVio.OTSClient.Business.OTSApi
-{
-    public static partial class OTSExamBusiness
-    {
-    }
-}
