@@ -120,7 +120,7 @@ namespace JaltaVio.OTSClient.Tests
             public ClientRun(params string[] versions)
             {
                 var repo = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../.."));
-                var from = Path.Combine(repo, "014_OTSClient/bin/Debug/net48");
+                var from = Path.Combine(repo, "JaltaVio.OTSClient/bin/Debug/net48");
                 foreach (var f in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
                 {
                     Directory.CreateDirectory(Path.GetDirectoryName(App + f.Substring(from.Length)));
