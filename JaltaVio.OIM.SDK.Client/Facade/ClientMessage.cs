@@ -122,7 +122,7 @@ namespace JaltaVio.OIM.SDK.Client.Facade
 
         private static void AtuoGetMessage()
         {
-            var aa = OimClientConfig.Interval;
+            var interval = OimClientConfig.Interval;
             while (true)
             {
                 try
@@ -137,7 +137,7 @@ namespace JaltaVio.OIM.SDK.Client.Facade
                 {
                     Console.WriteLine("{0} 消息处理失败,原因：{1}", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), ex.Message);
                 }
-                Thread.Sleep(aa);
+                Thread.Sleep(interval);
             }
         }
 
