@@ -258,14 +258,7 @@ namespace JaltaVio.OTSClient.Utils
             {
                 process = new System.Diagnostics.Process();
                 ProcessStartInfo processStartInfo = new ProcessStartInfo();
-                if (monitorSys == "Windows XP ")
-                {
-                    processStartInfo.UseShellExecute = false;
-                }
-                else
-                {
-                    processStartInfo.UseShellExecute = false;
-                }
+                processStartInfo.UseShellExecute = false;
                 processStartInfo.RedirectStandardInput = true;
                 processStartInfo.RedirectStandardError = true;
                 processStartInfo.RedirectStandardOutput = true;

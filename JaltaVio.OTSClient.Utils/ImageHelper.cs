@@ -285,7 +285,6 @@ namespace JaltaVio.OTSClient.Utils
             }
             catch (Exception ex)
             {
-                string ss = ex.Message;
 
             }
             return fileName;
