@@ -386,12 +386,12 @@ namespace JaltaVio.OTSClient.OTSControls.Common
                                     TempCursor += (int)StepHeight;
                                     this.BeginInvoke((MethodInvoker)delegate
                                     {
-                                    if (SlideBar.Location.Y + (int)StepHeight <= this.Height - downArrow.Height - SlideBar.Height)
-                                    {
-                                        SlideBar.Location = new Point(SlideBar.Location.X, SlideBar.Location.Y + (int)StepHeight);
-                                        double rate = (double)this.GetControlScrollLocationMax() / (double)(this.Height - downArrow.Height - upArrow.Height - SlideBar.Height);
-                                        this.SetControlScrollLocation(this.ScrollInfo, (int)((SlideBar.Location.Y - upArrow.Height) * rate) + 1);
-                                    }
+                                        if (SlideBar.Location.Y + (int)StepHeight <= this.Height - downArrow.Height - SlideBar.Height)
+                                        {
+                                            SlideBar.Location = new Point(SlideBar.Location.X, SlideBar.Location.Y + (int)StepHeight);
+                                            double rate = (double)this.GetControlScrollLocationMax() / (double)(this.Height - downArrow.Height - upArrow.Height - SlideBar.Height);
+                                            this.SetControlScrollLocation(this.ScrollInfo, (int)((SlideBar.Location.Y - upArrow.Height) * rate) + 1);
+                                        }
                                     });
                                 }
                             }
@@ -402,12 +402,12 @@ namespace JaltaVio.OTSClient.OTSControls.Common
                                     TempCursor -= (int)StepHeight;
                                     this.BeginInvoke((MethodInvoker)delegate
                                     {
-                                    if (SlideBar.Location.Y - (int)StepHeight >= upArrow.Height)
-                                    {
-                                        SlideBar.Location = new Point(SlideBar.Location.X, SlideBar.Location.Y - (int)StepHeight);
-                                        double rate = (double)this.GetControlScrollLocationMax() / (double)(this.Height - downArrow.Height - upArrow.Height - SlideBar.Height);
-                                        this.SetControlScrollLocation(this.ScrollInfo, (int)((SlideBar.Location.Y - upArrow.Height) * rate));
-                                    }
+                                        if (SlideBar.Location.Y - (int)StepHeight >= upArrow.Height)
+                                        {
+                                            SlideBar.Location = new Point(SlideBar.Location.X, SlideBar.Location.Y - (int)StepHeight);
+                                            double rate = (double)this.GetControlScrollLocationMax() / (double)(this.Height - downArrow.Height - upArrow.Height - SlideBar.Height);
+                                            this.SetControlScrollLocation(this.ScrollInfo, (int)((SlideBar.Location.Y - upArrow.Height) * rate));
+                                        }
                                     });
                                 }
                             }
@@ -479,12 +479,12 @@ namespace JaltaVio.OTSClient.OTSControls.Common
                         {
                             this.BeginInvoke((MethodInvoker)delegate
                             {
-                            if (SlideBar.Location.Y - (int)StepHeight >= upArrow.Height)
-                            {
-                                SlideBar.Location = new Point(SlideBar.Location.X, SlideBar.Location.Y - (int)StepHeight);
-                                double rate = (double)this.GetControlScrollLocationMax() / (double)(this.Height - downArrow.Height - upArrow.Height - SlideBar.Height);
-                                this.SetControlScrollLocation(this.ScrollInfo, (int)((SlideBar.Location.Y - upArrow.Height) * rate));
-                            }
+                                if (SlideBar.Location.Y - (int)StepHeight >= upArrow.Height)
+                                {
+                                    SlideBar.Location = new Point(SlideBar.Location.X, SlideBar.Location.Y - (int)StepHeight);
+                                    double rate = (double)this.GetControlScrollLocationMax() / (double)(this.Height - downArrow.Height - upArrow.Height - SlideBar.Height);
+                                    this.SetControlScrollLocation(this.ScrollInfo, (int)((SlideBar.Location.Y - upArrow.Height) * rate));
+                                }
                             });
                             Thread.Sleep(50);
                         }
@@ -516,12 +516,12 @@ namespace JaltaVio.OTSClient.OTSControls.Common
                         {
                             this.BeginInvoke((MethodInvoker)delegate
                             {
-                            if (SlideBar.Location.Y + (int)StepHeight <= this.Height - downArrow.Height - SlideBar.Height)
-                            {
-                                SlideBar.Location = new Point(SlideBar.Location.X, SlideBar.Location.Y + (int)StepHeight);
-                                double rate = (double)this.GetControlScrollLocationMax() / (double)(this.Height - downArrow.Height - upArrow.Height - SlideBar.Height);
-                                this.SetControlScrollLocation(this.ScrollInfo, (int)((SlideBar.Location.Y - upArrow.Height) * rate));
-                            }
+                                if (SlideBar.Location.Y + (int)StepHeight <= this.Height - downArrow.Height - SlideBar.Height)
+                                {
+                                    SlideBar.Location = new Point(SlideBar.Location.X, SlideBar.Location.Y + (int)StepHeight);
+                                    double rate = (double)this.GetControlScrollLocationMax() / (double)(this.Height - downArrow.Height - upArrow.Height - SlideBar.Height);
+                                    this.SetControlScrollLocation(this.ScrollInfo, (int)((SlideBar.Location.Y - upArrow.Height) * rate));
+                                }
                             });
                             Thread.Sleep(50);
                         }
