@@ -44,10 +44,7 @@ namespace JaltaVio.OTSClient.StandInServer
                 re = null;
             }
             c.Note = "State=" + state + (state == 1 ? "" : " " + msg);
-            //客户端读应答时把文本里的 "null" 换成 ''（ModelBase.ToString），密文里不能出现 null，出现就重新加密（填充随机，密文会变）
-            string cipher;
-            do cipher = Rsa.Encrypt(Store.Key("manage"), JsonConvert.SerializeObject(re));
-            while (cipher.Contains("null"));
+            string cipher = Rsa.Encrypt(Store.Key("manage"), JsonConvert.SerializeObject(re));
             c.Json(new JObject { ["State"] = state, ["ReMsg"] = msg, ["ReData"] = cipher });
         }
 
