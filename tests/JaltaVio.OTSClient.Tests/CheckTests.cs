@@ -68,13 +68,18 @@ namespace JaltaVio.OTSClient.Tests
         /// <summary>
         /// 摄像头替身给出一台软件摄像头（设备路径不含 USB#、PCI# 等），自检的摄像头一项按配置的黑名单查它
         /// </summary>
-        static EnumCheckState VirtualCameraItem(string cameraName)
+        static EnumCheckState VirtualCameraItem(string cameraName, string realCameraAfterIt = null)
         {
             Environment.SetEnvironmentVariable("OTS_STANDIN_CAMERA_DEVICE", cameraName + @"|@device:sw:{860BB310-5D01-11D0-BD3B-00A0C911CE86}\{27B05C2D-93DC-474A-A5DA-9BBA34CB2A9C}");
             try
             {
                 var item = Item("checkVirtualCamera");
                 RunTimeVirtualCamera.videoDevices = new FilterInfoCollection(FilterCategory.VideoInputDevice);
+                if (realCameraAfterIt != null)
+                {
+                    ((System.Collections.IList)RunTimeVirtualCamera.videoDevices).Add(Activator.CreateInstance(typeof(FilterInfo), BindingFlags.NonPublic | BindingFlags.Instance, null,
+                        new object[] { realCameraAfterIt, @"@device:sw:{860BB310-5D01-11D0-BD3B-00A0C911CE86}\{A3FCE0F5-3493-419F-958A-ABA1250EC20B}" }, null));
+                }
                 new RunTimeVirtualCamera().IsExitVirtualCamera();
                 return item.CheckState;
             }
@@ -91,6 +96,8 @@ namespace JaltaVio.OTSClient.Tests
             CheckList.vosCameraList = new List<VOSCamera> { new VOSCamera { vosCameraKey = "OBS Virtual Camera" } };
             Assert.Equal(EnumCheckState.有异常, VirtualCameraItem("OBS Virtual Camera"));
             Assert.Equal(EnumCheckState.已通过, VirtualCameraItem("Integrated Webcam"));
+            // 黑名单上的虚拟摄像头排在一台没有总线前缀的真摄像头之前：真摄像头照样算数
+            Assert.Equal(EnumCheckState.已通过, VirtualCameraItem("OBS Virtual Camera", "Integrated Webcam"));
         }
 
         /// <summary>
