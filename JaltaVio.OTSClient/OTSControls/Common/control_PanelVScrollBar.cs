@@ -372,7 +372,6 @@ namespace JaltaVio.OTSClient.OTSControls.Common
             this.SlideBar.BackColor = this.PressedColor;
             TempCursor = Cursor.Position.Y;
             slideBarFlog = true;
-            Control.CheckForIllegalCrossThreadCalls = false;
             slideBarThread = new Thread(
                 new ThreadStart(
                     delegate()
@@ -470,7 +469,6 @@ namespace JaltaVio.OTSClient.OTSControls.Common
         {
             upArrow.Image = upPressedImage;
             upArrowFlog = true;
-            Control.CheckForIllegalCrossThreadCalls = false;
             upArrowDownThread = new Thread(
                 new ThreadStart(
                     delegate()
@@ -507,7 +505,6 @@ namespace JaltaVio.OTSClient.OTSControls.Common
         {
             downArrow.Image = downPressedImage;
             downArrowFlog = true;
-            Control.CheckForIllegalCrossThreadCalls = false;
             downArrowDownThread = new Thread(
                 new ThreadStart(
                     delegate()
