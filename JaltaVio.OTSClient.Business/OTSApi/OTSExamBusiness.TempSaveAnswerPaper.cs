@@ -150,11 +150,11 @@ namespace JaltaVio.OTSClient.Business.OTSApi {
                             //与上次绑定的数据不一样时才重新绑定
                             if (!LastBindOimAmData.SequenceEqual(flist)) {
                                 GlobalLogHelper.WriteGloablLog(loadConfigSGlp, NowGlobalLogState.LogScreen, "列表中有值所以可以绑定");
-                                LastBindOimAmData = flist;
                                 if (LastBindOimAm != null && (DateTime.Now - (DateTime)LastBindOimAm).TotalSeconds <= 2) {
 
                                 }
                                 else {
+                                    LastBindOimAmData = flist;
                                     LastBindOimAm = DateTime.Now;
                                     OimBusiness.RemoveFilter(LoadOimConfig.BindFilterList.Where(p => p.FilterType == OimFilterType.AM || p.FilterType == OimFilterType.APM).Select(p => p.FilterName).ToList(), () => {
                                         GlobalLogHelper.WriteGloablLog(loadConfigSGlp, NowGlobalLogState.LogScreen, "完成解绑重新进行新的绑定");

@@ -80,6 +80,15 @@ namespace JaltaVio.OTSClient.Tests
                 Assert.True(onServer.Single(m => m.filterKey == "UM_stu001").isRead);
                 Assert.DoesNotContain(onServer, m => m.filterKey == "AM_A1001");
 
+                // 换页签（T1 后 2 秒内换到 T2）：这次不绑定，再取 T2 时绑定 T2 的安排
+                send("QUERYSTUDENTARRANGEMENTLISTBYTYPEIDANDCOURSECODE", "{\"activitytypeid\":\"T1\"}");
+                send("QUERYSTUDENTARRANGEMENTLISTBYTYPEIDANDCOURSECODE", "{\"activitytypeid\":\"T2\"}");
+                Thread.Sleep(2100);
+                send("QUERYSTUDENTARRANGEMENTLISTBYTYPEIDANDCOURSECODE", "{\"activitytypeid\":\"T2\"}");
+                var filters = ClientFilter.GetFilterKeyList(new JaltaVio.OIM.SDK.Client.Model.ParamModel.BindFilterModel()).reDataObject;
+                Assert.Contains("AM_A1003", filters);
+                Assert.DoesNotContain("AM_A1001", filters);
+
                 send("CHECKSTARTANSWERPAPER", "{\"arrangementId\":\"A1001\"}");
                 send("NOWPAGE", "EXAM");
                 Assert.Single(calls("window.OTS.OtsMessageFun").Select(JObject.Parse), m => (string)m["go"] == "goLogin" && ((string)m["msg"]).Contains("移出考场"));
