@@ -75,8 +75,8 @@ namespace JaltaVio.OTSClient.OTSControls {
                 this.panel1.Controls.Add(WebBrowserData.ChromeBrowser);
                 WebBrowserData.ChromeBrowser.Dock = DockStyle.Fill;
                 var bset = new BrowserSettings(false);
-                bset.FileAccessFromFileUrls = CefState.Enabled;
-                bset.UniversalAccessFromFileUrls = CefState.Enabled;
+                bset.FileAccessFromFileUrls = CefState.Disabled;
+                bset.UniversalAccessFromFileUrls = CefState.Disabled;
                 WebBrowserData.ChromeBrowser.BrowserSettings = bset;
                 CefSharpSettings.WcfEnabled = true;
                 WebBrowserData.OTSClinetFunction = new WebBrowserFunction();
