@@ -59,7 +59,7 @@ namespace JaltaVio.OTSClient.Facade.OTSService
                                                                     new GlobalLog.GlobalLogParamModel("urlParam", urlParam)
                                                               );
 
-                var result = NetHelper.SetPostData(APItem.ApiUrl, urlParam, true, out netIsOk);
+                var result = apiDataJson.IsNullOrEmpty() ? NetHelper.SetPostData(APItem.ApiUrl, urlParam, true, out netIsOk) : System.Text.Encoding.UTF8.GetString(NetHelper.SetPostByte(urlParam.IsNullOrEmpty() ? APItem.ApiUrl : "{0}?{1}".StrFormat(APItem.ApiUrl, urlParam), apiDataJson, true, out netIsOk));
                 GlobalLogHelper.WriteGloablLog(gwlParamModel, NowGlobalLogState.Log, "result",
                                                                                ex: null,
                                                                                     new GlobalLog.GlobalLogParamModel("result", result)
