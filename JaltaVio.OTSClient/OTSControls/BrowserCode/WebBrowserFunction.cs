@@ -60,7 +60,7 @@ namespace JaltaVio.OTSClient.OTSControls.BrowserCode
                     }
                     else if (!SessionData.Get<bool>("WebDebug"))
                     {
-                        WebBrowserJsFunction.jsAlert(callBackStr);
+                        WebBrowserJsFunction.jsAlert(model.ErrorMessage);
                     }
                 }
                 else if ((hasCallBack && !data.callBack.IsNullOrEmpty()) && !SessionData.Get<bool>("WebDebug"))
