@@ -56,6 +56,7 @@ namespace JaltaVio.OTSClient.Service
             {
                 //页面在回复写完前断开了连接
                 LogHelper.WriteErrorLog("NetHttpServer.Answer()", ex);
+                context.Response.Abort();
             }
         }
     }
