@@ -256,9 +256,11 @@ namespace JaltaVio.OTSClient.Utils
         public static string Base64StringToNormalString(string strBase64)
         {
             MemoryStream ms = new MemoryStream(Convert.FromBase64String(strBase64.Substring(strBase64.IndexOf(",") + 1)));
-            System.Drawing.Image no1 = System.Drawing.Image.FromStream(ms);
-            ms.Close();
-            return no1.ToString();
+            using (System.Drawing.Image no1 = System.Drawing.Image.FromStream(ms))
+            {
+                ms.Close();
+                return no1.ToString();
+            }
         }
 
         /// <summary>
